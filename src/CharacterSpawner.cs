@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class CharacterSpawner : Singleton_Destroy<CharacterSpawner>
+{
+    private List<GameObject> _spawned_character;
+    private List<GameObject> _spawned_coin;
+
+    public GameObject CharacterSpwanPosObj;
+    public GameObject CoinObj;
+
+    public int _spawn_coin_amount = 20;
+    public int _offset = 1;
+    public float _coin_y_pos = -2.1f;
+
+    public RangeInt _has_character_spawn_amount;
+    
+    private TrailRenderer _trail_renderer;
+
+    public static CharacterSpawner Instance
+    {
+        get
+        {
+            return Singleton_Destroy<CharacterSpawner>.InstanceBase;
+        }
+    }
+
+    void Start()
+    {
+        _spawned_character = new List<GameObject>();
+        _spawned_coin = new List<GameObject>();
+
+        // This overwrites any range set in the Inspector, and the lists only exist after Start, so
+        // spawning or clearing before Start would hit null lists.
+        _has_character_spawn_amount = new RangeInt(2, 3);
+    }
+
+    public void SpawnCharacters()
+    {
+        for (int i = 0; i < CharacterGenerator.Instance.AllCharacters.Length; i++)
+        {
+            Character character = CharacterGenerator.Instance.AllCharacters[i];
+
+            if (character.ID == Character.ID_VALUES.CrateCharacter) continue;
+            if (character.IsBalloonOnly == true) continue;
+            if (character.CharacterAcquireCondition != CHARACTER_ACQUIRE_CONDITION.BUY_WITH_COIN) continue;
+
+            int spawn_amount = 1;
+            if (DataManager.Instance.DoIHaveThisCharacter(character.ID))
+            {
+                // Random.Range with ints excludes the upper bound, so a range of start 2 and
+                // length 3 (end 5) gives 2, 3 or 4 copies of an owned figure; unowned ones get
+                // exactly 1.
+                spawn_amount = Random.Range(_has_character_spawn_amount.start, _has_character_spawn_amount.end);
+            }
+            for (int j = 0; j < spawn_amount; j++)
+            {
+                // Integer Random.Range(-5, 5) yields -5 to 4, so the scatter is a whole-unit grid
+                // offset slightly biased toward negative x and z.
+                Vector3 pos = new Vector3(CharacterSpwanPosObj.transform.position.x + 
+                Random.Range(-5, 5), 
+                CharacterSpwanPosObj.transform.position.y, 
+                CharacterSpwanPosObj.transform.position.z + 
+                Random.Range(-5, 5));
+                GameObject obj = Instantiate(character.MeshPrefab, pos, Quaternion.identity);
+                CrainCharacter script = obj.AddComponent<CrainCharacter>();
+                script.CharacterID = character.ID;
+                // Assumes every figure prefab has an Animator in its hierarchy; a prefab without
+                // one throws here after it was already instantiated.
+                obj.GetComponentInChildren<Animator>().gameObject.AddComponent<AnimationEventHandler>();
+
+                _trail_renderer = obj.GetComponentInChildren<TrailRenderer>();
+                if(_trail_renderer)
+                    _trail_renderer.enabled = false;
+                _spawned_character.Add(obj);
+            }
+        }
+
+        for (int i = 0; i < _spawn_coin_amount; i++)
+        {
+            Vector3 pos = new Vector3(CharacterSpwanPosObj.transform.position.x + 
+            Random.Range(-5, 5), 
+            CharacterSpwanPosObj.transform.position.y, 
+            CharacterSpwanPosObj.transform.position.z + 
+            Random.Range(-5, 5));
+            // Coins get a second offset of -2 to 1 on top of the -5 to 4 scatter, so they land
+            // between -7 and 5 units from the spawn point, at a fixed height instead of the spawn
+            // point's.
+            GameObject obj = Instantiate(CoinObj, 
+            new Vector3(pos.x + Random.Range(-2, 2), 
+            _coin_y_pos, 
+            pos.z + Random.Range(-2, 2)), 
+            Quaternion.identity);
+            _spawned_coin.Add(obj);
+        }
+    }
+
+    public void RemoveCharacters()
+    {
+        foreach (var item in _spawned_character)
+        {
+            Destroy(item);
+        }
+        _spawned_character.Clear();
+
+        foreach (var item in _spawned_coin)
+        {
+            Destroy(item);
+        }
+        _spawned_coin.Clear();
+    }
+
+    public void PauseCharacters()
+    {
+        foreach (var item in _spawned_character)
+        {
+            // Every tracked figure carries CrainCharacter because SpawnCharacters adds it, but a
+            // figure destroyed elsewhere would still be in the list.
+            CrainCharacter script = item.GetComponent<CrainCharacter>();
+            script.SetMovingPause = true;
+        }
+    }
+
+    public void ResumeCharacters()
+    {
+        foreach (var item in _spawned_character)
+        {
+            CrainCharacter script = item.GetComponent<CrainCharacter>();
+            script.SetMovingPause = false;
+        }
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty singleton kept across scenes.
+/// </summary>
+public class Fading : Singleton_DontDestroy<Fading> {
+}
