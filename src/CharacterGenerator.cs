@@ -299,7 +299,7 @@ public class CharacterGenerator : Singleton_DontDestroy<CharacterGenerator>
 			return;
 		}
 
-		if( GameManager.Instance.gameState == eGameState.GS_MainMenu ){
+		if( GameManager.Instance.gameState == eGameState.GS_UI ){
 			// Top score is sent only when the flag is set; character ownership is sent on every
 			// main menu load.
 			if( DataManager.Instance.b_need_update_score ){

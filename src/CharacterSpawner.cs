@@ -43,9 +43,9 @@ public class CharacterSpawner : Singleton_Destroy<CharacterSpawner>
         {
             Character character = CharacterGenerator.Instance.AllCharacters[i];
 
-            if (character.ID == Character.ID_VALUES.CrateCharacter) continue;
+            if (character.ID == eCharacterID.Char_Box) continue;
             if (character.IsBalloonOnly == true) continue;
-            if (character.CharacterAcquireCondition != CHARACTER_ACQUIRE_CONDITION.BUY_WITH_COIN) continue;
+            if (character.CharacterAcquireCondition != eCharacterAcquireCondition.Condition_Crain) continue;
 
             int spawn_amount = 1;
             if (DataManager.Instance.DoIHaveThisCharacter(character.ID))

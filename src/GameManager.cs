@@ -9,29 +9,18 @@ using System.Collections.Generic;
 
 #region DEFINITION
 
-public enum eGameState
-{
-    GS_Play,
-    GS_Ready,
-    GS_Mission,
-    GS_Stop,
-    GS_End,
-	GS_Intermission,
-	GS_Loading,
-}
-
 public enum eVideoForContinueGameState
 {
-    VCGame_NOT_WATCHED,
-    VCGame_WATCHING,
-    VCGame_WATCHED,
+    VFCGS_READY,
+    VFCGS_STARTED,
+    VFCGS_FINISHED, VFCGS_CANCELED, VFCGS_TIMEOVER,
 }
 
 public enum eVideoForContinueCrainGameState
 {
-	VCGame_NOT_WATCHED,
-	VCGame_WATCHING,
-	VCGame_WATCHED,
+	VFCGS_READY,
+	VFCGS_STARTED,
+	VFCGS_FINISHED, VFCGS_CANCELED, VFCGS_TIMEOVER,
 }
 
 public enum eVideoLevel

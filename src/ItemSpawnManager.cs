@@ -351,7 +351,7 @@ public class ItemSpawnManager : Singleton_Destroy<ItemSpawnManager>
     
     void UpdateItemPlacementStateOfStone( eItemPlacementProperty item_placement_prop, SteppingStone stone )
     {
-        if( item_placement_prop == eItemPlacementProperty.IPP_Single )
+        if( item_placement_prop == eItemPlacementProperty.IPP_Exclusive )
         {
             stone.ItemPlacementState = eItemPlacementState.IPS_NoMoreItem;
         }
@@ -431,7 +431,7 @@ public class ItemSpawnManager : Singleton_Destroy<ItemSpawnManager>
                 return Vector3.zero;
             }
 
-            if( DicCollectableItem[type]._eItemPlacementProperty == eItemPlacementProperty.IPP_Single
+            if( DicCollectableItem[type]._eItemPlacementProperty == eItemPlacementProperty.IPP_Exclusive
                 && ( steppingStone.ItemPlacementState != eItemPlacementState.IPS_Empty) )
             {
                 return Vector3.zero;
@@ -678,7 +678,7 @@ public class ItemSpawnManager : Singleton_Destroy<ItemSpawnManager>
             {
                 SteppingStone steppingStone = stonesUnderMe.GetComponent<SteppingStone>();
 
-                if (placement == eItemPlacementProperty.IPP_Single && (steppingStone.ItemPlacementState != eItemPlacementState.IPS_Empty) )
+                if (placement == eItemPlacementProperty.IPP_Exclusive && (steppingStone.ItemPlacementState != eItemPlacementState.IPS_Empty) )
                 {
                     continue;
                 }

@@ -592,7 +592,7 @@ public class Item_Balloon : Item
 			// Each coin gets a random tilt of -45 to 44 degrees and a random heading. Its launch
 			// speed is an integer from 5 to 9, since Random.Range on ints excludes the maximum.
 			spawn.transform.Rotate(UnityEngine.Random.Range(-45, 45), UnityEngine.Random.Range(0, 365), 0);
-			item.SetInitialSpeedForRandomItem(UnityEngine.Random.Range(5, 10));
+			item.SetInitialSpeedForRandomItem(UnityEngine.Random.Range(5, 10), 0.0f);
 			item.ShowTrail(true);
 		}
 	}

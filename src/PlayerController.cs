@@ -94,6 +94,7 @@ public enum eCharacterID
     Char_Ballerina,
     Char_Dino,
     Char_Box,
+    NONE = -2, CID_None_For_Crain = UFO.TYPE_COIN, CID_MiniGame_failed = UFO.TYPE_FAIL,
 }
 
 public enum eCollectableItemType

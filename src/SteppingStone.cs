@@ -290,10 +290,10 @@ public class SteppingStone : MonoBehaviour
         for (int i = 0; i < _item_to_spawn_collectable.Length; i++)
         {
             eCollectableItemType eType = _item_to_spawn_collectable[i];
-            if (eType == eCollectableItemType.None) { continue; }
+            if (eType == eCollectableItemType.none) { continue; }
 
             //하나만 나올수 있는 구조인데 이미 가지고 있으면 다시 생성할 필요가 없다.
-            if (eType == eCollectableItemType.None
+            if (eType == eCollectableItemType.none
                 || (eType == eCollectableItemType.character_i && DataManager.Instance.HaveItemCharacter_i())
                 || (eType == eCollectableItemType.character_ii && DataManager.Instance.HaveItemCharacter_ii())
                 || (eType == eCollectableItemType.character_iii && DataManager.Instance.HaveItemCharacter_iii())
@@ -314,7 +314,7 @@ public class SteppingStone : MonoBehaviour
             float fOffsetHeight = sItem._offset_height;
 
             // 1개만 나오는 아이템이라고 캐쉬 정보에 셋팅한다.
-            if (sItem._eItemPlacementProperty == eItemPlacementProperty.IPP_OnlyOne)
+            if (sItem._eItemPlacementProperty == eItemPlacementProperty.IPP_Exclusive)
             {
                 this.ItemPlacementState = eItemPlacementState.IPS_NoMoreItem;
             }

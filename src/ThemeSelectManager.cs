@@ -37,7 +37,7 @@ public class ThemeSelectManager : Singleton_Destroy<ThemeSelectManager> {
 
 			// Balloon-only characters and those with a non-default acquire condition never appear
 			// on the crane board.
-			if (CharacterGenerator.Instance.AllCharacters [i].IsBalloonOnly || CharacterGenerator.Instance.AllCharacters [i].CharacterAcquireCondition != eCondition.defualt) {
+			if (CharacterGenerator.Instance.AllCharacters [i].IsBalloonOnly || CharacterGenerator.Instance.AllCharacters [i].CharacterAcquireCondition != eCharacterAcquireCondition.Condition_Crain) {
 				continue;
 			}
 			if (CharacterGenerator.Instance.AllCharacters [i].CrainTheme == _themes [theme_index]._type) {

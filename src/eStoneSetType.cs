@@ -1,0 +1,4 @@
+public enum eStoneSetType
+{
+    normalstone = 0,
+}

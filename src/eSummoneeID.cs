@@ -1,0 +1,4 @@
+public enum eSummoneeID
+{
+    ST_Eagle = 0,
+}
