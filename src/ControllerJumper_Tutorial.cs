@@ -224,6 +224,7 @@ public class ControllerJumper_Tutorial : ControllerJumper {
 		DataManager.Instance.SetRandomCharacterOn(false);
 		TutorialManager.Instance.IsTutorialOn = false;
 
+		GameManager.Instance.gameState = eGameState.GS_UI;
 		LevelManager.Instance.LoadLevel("jump", false);
 	}
 

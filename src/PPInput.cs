@@ -94,41 +94,10 @@ public class PPInput_Mouse : PPInput
 }
 
 /// <summary>
-/// These properties hide the base ones rather than overriding them. Code holding a PPInput
-/// reference sets the base fields, while these overrides read this class's own fields.
+/// The tutorial's mouse input: the same checks, reading the scripted flags that AutoInput sets.
 /// </summary>
 public class PPInput_Mouse_Tutorial : PPInput_Mouse
 { 
-	// Properties
-	private bool _user_input = true;
-	public bool UserInput 
-	{
-		get { return _user_input; }
-		set { _user_input = value; }
-	}
-
-	private bool _auto_Up;
-	public bool Auto_Up
-	{
-		get { return _auto_Up; }
-		set { _auto_Up = value; }
-	}
-
-	private bool _auto_Down;
-	public bool Auto_Down
-	{
-		get { return _auto_Down; }
-		set { _auto_Down = value; }
-	}
-
-	private bool _auto_HeldDown;
-	public bool Auto_HeldDown
-	{
-		get { return _auto_HeldDown; }
-		set { _auto_HeldDown = value; }
-	}
-	// ==============
-
 	public override bool GetInputUp()
 	{
 		if (UserInput && Input.GetMouseButtonUp (0)) 
@@ -136,7 +105,7 @@ public class PPInput_Mouse_Tutorial : PPInput_Mouse
 			return true;
 		}
 
-		return _auto_Up; 
+		return Auto_Up; 
 	}
 
 	public override bool GetInputDown()
@@ -146,7 +115,7 @@ public class PPInput_Mouse_Tutorial : PPInput_Mouse
 			return true;
 		}
 
-		return _auto_Down;
+		return Auto_Down;
 	}
 
 	public override bool GetInputHeldDown()
@@ -156,7 +125,7 @@ public class PPInput_Mouse_Tutorial : PPInput_Mouse
 			return true;
 		}
 
-		return _auto_HeldDown;
+		return Auto_HeldDown;
 	}
 }
 

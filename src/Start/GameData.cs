@@ -69,6 +69,9 @@ public static class GameData
 			new CoditionForUnlockKeys { need_number_of_total_coin = 200 },
 			new CoditionForUnlockKeys { need_number_of_total_coin = 400 },
 		};
+		SceneFile.Set(d, "_jump_max", 0.65f);
+		SceneFile.Set(d, "_jump_min", 0.25f);
+		SceneFile.Set(d, "_vel_horizontal", 5.6f);
 		SceneFile.Set(d, "_need_play_count_for_interstitial", 3);
 		SceneFile.Set(d, "_minimum_score_to_count_play_number", 10);
 	}

@@ -333,16 +333,18 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// The tutorial's stones: the start stone, then stones 1 to 6 units ahead, shown one at a time.
+	/// The tutorial's stones, which stay: the start stone, then stones 1 to 6 units ahead, shown one at a time.
 	/// </summary>
 	static GameObject TutorialStonesPrefab()
 	{
 		GameObject set = SceneFile.Prefab("TutorialStones");
-		Stone(set, 0);
+		Data(Stone(set, 0), "_life_time", 1000f);
 		GameObject[] stones = new GameObject[6];
 		for (int i = 0; i < stones.Length; i++)
 		{
-			stones[i] = Stone(set, i + 1).gameObject;
+			SteppingStone stone = Stone(set, i + 1);
+			Data(stone, "_life_time", 1000f);
+			stones[i] = stone.gameObject;
 			stones[i].SetActive(false);
 		}
 		GameObject coins = Ui.Obj(set.transform, "DummyCoins", new Vector3(0f, 1f, 4f), false);

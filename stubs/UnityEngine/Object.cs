@@ -121,12 +121,13 @@ namespace UnityEngine
         {
             return new List<T>(EnumerateInChildren<T>(includeInactive)).ToArray();
         }
+        /// <summary>This object is always searched; its children only when active, unless asked.</summary>
         internal IEnumerable<T> EnumerateInChildren<T>(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
             foreach (Component c in m_components.ToArray()) if (c is T t && !c.m_destroyed) yield return t;
             foreach (Transform child in m_transform.m_children.ToArray())
-                foreach (T t in child.m_go.EnumerateInChildren<T>(includeInactive)) yield return t;
+                if (includeInactive || child.m_go.m_activeSelf)
+                    foreach (T t in child.m_go.EnumerateInChildren<T>(includeInactive)) yield return t;
         }
         public T GetComponentInParent<T>()
         {

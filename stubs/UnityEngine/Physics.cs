@@ -102,7 +102,13 @@ namespace UnityEngine
                     float limit;
                     Vector3 n = Vector3.zero;
                     if (d > 0) { limit = Get(other.min, axis) - (Get(before.max, axis) - Get(pos, axis)); Set(ref n, axis, -1f); if (Get(step, axis) > limit) Set(ref step, axis, Math.Max(limit, Get(pos, axis))); }
-                    else { limit = Get(other.max, axis) - (Get(before.min, axis) - Get(pos, axis)); Set(ref n, axis, 1f); if (Get(step, axis) < limit) Set(ref step, axis, Math.Min(limit, Get(pos, axis))); }
+                    else
+                    {
+                        limit = Get(other.max, axis) - (Get(before.min, axis) - Get(pos, axis)); Set(ref n, axis, 1f);
+                        // Sunk a little into what is below (it rose under us): stand on it again.
+                        bool lift = axis == 1 && limit - Get(pos, axis) <= 0.5f;
+                        if (Get(step, axis) < limit) Set(ref step, axis, lift ? limit : Math.Min(limit, Get(pos, axis)));
+                    }
                     if (axis == 1 && d < 0) m_Grounded = true;
                     hits.Add(new ControllerColliderHit { m_Collider = c, m_Controller = this, m_Normal = n, m_Point = step, m_MoveDirection = motion.normalized });
                     mine = BoxAt(step);
