@@ -212,6 +212,8 @@ public class Comp_Game : MonoBehaviour
 		 
 		helperLineCountdown.gameObject.SetActive(false);
 
+		CheckFreeHelperLine();
+
      	CheckStageMode();
      	
      	StartCoroutine(CheckUIForTutorial());
@@ -332,7 +334,8 @@ public class Comp_Game : MonoBehaviour
 	
 	public void OnClickedUseHelperLineAds()
 	{
-		// Does nothing unless the free helper line was offered; the ad path is handled elsewhere.
+		// The free helper line starts at once; otherwise the "UseHelperLine" ad is shown and its
+		// result is granted through CheckRewardedAdsCompleted.
 		if ( bFreeHelperLine )
 		{
 			bFreeHelperLine = false;
@@ -343,6 +346,20 @@ public class Comp_Game : MonoBehaviour
 			GameManager.Instance.Jumper.ShowCharacterMovementMarker(true);
 			GameManager.Instance.startHelperLineeByAdsTimer();	
 		}
+		else if (UnityEngine.Advertisements.Advertisement.IsReady("UseHelperLine"))
+		{
+			InitAdsVariable();
+			_str_reward_type = "UseHelperLine";
+			UnityEngine.Advertisements.Advertisement.Show("UseHelperLine", new UnityEngine.Advertisements.ShowOptions {resultCallback = HandleHelperLineAdResult});
+		}
+	}
+
+	// The ad closes with every result; only a finished ad counts as rewarded.
+	void HandleHelperLineAdResult(UnityEngine.Advertisements.ShowResult result)
+	{
+		_b_ads_closed_event = true;
+		_b_ads_rewarded_event = result == UnityEngine.Advertisements.ShowResult.Finished;
+		CheckRewardedAdsCompleted();
 	}
 
 	//-------------------------------------------------

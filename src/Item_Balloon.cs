@@ -220,22 +220,24 @@ public class Item_Balloon : Item
 	{
 		int count = 0;
 
-		// Outside stage mode only the coin is added; in stage mode only the character is added,
-		// and only when the manager reports it ready. The mask is OR-ed, so bits left from earlier
-		// setup stay on.
+		// Outside stage mode the coin is always added; in both modes the key piece and the
+		// character are added when the manager reports them ready. The mask is OR-ed, so bits left
+		// from earlier setup stay on.
 		if (!DataManager.Instance.IsStageMode())
 		{
 			AddAvailableItem(eRandomItemType.RIT_Coin);
 			count++;
 		}
-		else
+		if (RandomBalloonManager.Instance.IsItemReady(eRandomItemType.RIT_KeyPiece))
 		{
-			// choose character items with some probability
-			if (RandomBalloonManager.Instance.IsItemReady(eRandomItemType.RIT_Character))
-			{
-				AddAvailableItem(eRandomItemType.RIT_Character);
-				count++;
-			}
+			AddAvailableItem(eRandomItemType.RIT_KeyPiece);
+			count++;
+		}
+		// choose character items with some probability
+		if (RandomBalloonManager.Instance.IsItemReady(eRandomItemType.RIT_Character))
+		{
+			AddAvailableItem(eRandomItemType.RIT_Character);
+			count++;
 		}
 
 		// item count

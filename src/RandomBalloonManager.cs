@@ -90,7 +90,8 @@ public class RandomBalloonManager : Singleton_DontDestroy<RandomBalloonManager>
 	}
 
 	/// <summary>
-	/// In stage mode the prize is the stage's own (a character or a key stage). In endless mode coins
+	/// In stage mode the prize is the stage's own (a character or a key stage), so its balloon is
+	/// never empty. In endless mode coins
 	/// always; a key piece after enough plays while pieces are left; a balloon-only character after
 	/// enough plays once the theme is unlocked and its crane characters are all owned.
 	/// </summary>
@@ -103,12 +104,11 @@ public class RandomBalloonManager : Singleton_DontDestroy<RandomBalloonManager>
 
 			if (type == eRandomItemType.RIT_Character)
 			{
-				return stage_type == StageType.ST_BALLOON_CHAR && _dic_stage.ContainsKey(stage)
-					&& !DataManager.Instance.DoIHaveThisCharacter(_dic_stage[stage].Spawn_Character);
+				return stage_type == StageType.ST_BALLOON_CHAR && _dic_stage.ContainsKey(stage);
 			}
 			if (type == eRandomItemType.RIT_KeyPiece)
 			{
-				return stage_type == StageType.ST_BALLOON_KEY && DataManager.Instance.CollectedKeyPieceCount < TotalKeyCount;
+				return stage_type == StageType.ST_BALLOON_KEY;
 			}
 			return true;
 		}

@@ -375,7 +375,7 @@ public class SteppingStoneManager : MonoBehaviour
 		return RARITY.Common;
 	}
 
-	private int prev_difficulty = 0;
+	private int prev_difficulty = -1;
 
 	void Awake()
 	{

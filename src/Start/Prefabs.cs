@@ -288,14 +288,15 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// A world: its SteppingStoneManager with three pools of groups, easiest first. Every run starts
-	/// with the start set; stone sets with a rarity mix the hazards in.
+	/// A world: its SteppingStoneManager with three pools of groups, easiest first. The plain easy groups
+	/// begin with the start set; stone sets with a rarity mix the hazards in.
 	/// </summary>
 	static SteppingStoneManager World(string name)
 	{
 		GameObject go = SceneFile.Prefab(name);
 		GroupPool easy = Pool(go, "Easy", Group(go, "Basic", false, Sets[0], Sets[1], Sets[2]),
-			Group(go, "Items", false, Sets[0], Sets[8], Sets[1]));
+			Group(go, "Items", false, Sets[0], Sets[8], Sets[1]),
+			RarityGroup(go, "Calm", RARITY.Common, Sets[1], RARITY.Common, Sets[2], RARITY.Uncommon, Sets[8]));
 		GroupPool medium = Pool(go, "Medium", Group(go, "Mixed", true, Sets[1], Sets[3], Sets[2], Sets[4]),
 			RarityGroup(go, "Rare", RARITY.Common, Sets[1], RARITY.Common, Sets[7], RARITY.Uncommon, Sets[3], RARITY.Rare, Sets[8]));
 		GroupPool hard = Pool(go, "Hard", Group(go, "Hazards", true, Sets[5], Sets[6], Sets[4], Sets[7]),
