@@ -79,6 +79,10 @@ public class Comp_Play : MonoBehaviour {
 			LevelManager.Instance.LoadScene ("freecoin", UnityEngine.SceneManagement.LoadSceneMode.Single);
 		}
 
+		if (DataManager.Instance.IsEnableGetFreeCoin ()) {
+			CheckForFreeGift ();
+		}
+
 		CheckButtonsForTutorial ();
 
 

@@ -417,6 +417,7 @@ public class ControllerJumper : MonoBehaviour
         if ( DataManager.Instance )
         {
             DataManager.Instance.PlusGamePlayNumber();
+            DataManager.Instance.CheckLevelUpConditionStep();
         }
 
         if (GameManager.Instance.CurrentEagleLevel == 5)

@@ -196,7 +196,13 @@ public class FreeCoinManager : Singleton_Destroy<FreeCoinManager> {
             Instantiate(_open_effect, ObjTrans.position + _open_effect_offset, Quaternion.identity);
         }
 
-        CollectCharacter();
+        // A character whose condition is met comes out first; otherwise the visit pays the free coin.
+        if (DataManager.Instance && DataManager.Instance.CheckNewCharacterAcquired()) {
+            CollectCharacter();
+        }
+        else {
+            CollectFreeCoin();
+        }
 
         _ui_button_get_coin.SetActive(false);
 

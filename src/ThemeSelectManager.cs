@@ -125,7 +125,8 @@ public class ThemeSelectManager : Singleton_Destroy<ThemeSelectManager> {
 	void Start () {
 
 		// The saved theme enum is used directly as an array index, so the _themes order must match
-		// the enum order.
+		// the enum order. The locks are read from the save first, as SelectTheme refuses a locked theme.
+		CheckThemes ();
 		SelectTheme ((int)DataManager.Instance.selected_theme_for_crain);
 	}
 

@@ -71,6 +71,10 @@ public static class Prefabs
 		MarkerLanding = SceneFile.Prefab("LandingMarker", typeof(MeshRenderer));
 		BgHill = SceneFile.Prefab("BG_Hill", typeof(MeshRenderer));
 		BgCloud = SceneFile.Prefab("BG_Cloud", typeof(MeshRenderer));
+		// The crane's coin figure stands at the spawner's coin height; its body is on the board.
+		CraneCoin = SceneFile.Prefab("CraneCoin", typeof(MeshRenderer), typeof(BoxCollider));
+		CraneCoin.GetComponent<BoxCollider>().center = new Vector3(0f, 2.35f, 0f);
+		CraneCoin.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
 
 		TutorialStones = TutorialStonesPrefab();
 		BuildWorlds();

@@ -17,6 +17,8 @@ public static partial class Scenes
 		switch (scene.name)
 		{
 			case "jump": root = Jump(); break;
+			case "crain": root = Crain(); break;
+			case "freecoin": root = FreeCoin(); break;
 			default: return;
 		}
 		SceneManager.MoveGameObjectToScene(root, scene);
