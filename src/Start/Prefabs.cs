@@ -362,14 +362,16 @@ public static class Prefabs
 		GameObject one = StoneSet("Stage_1", 0, 1, 2, 3, 5, 7, 9, 12, 15);
 		GameObject two = StoneSet("Stage_2", 0, 1, 3, 5, 8, 10, 13, 15);
 		GameObject balloons = StoneSet("Stage_Balloon", 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 13, 15);
+		// A balloon stage runs two sets: the balloon the fifth combo releases drifts ahead and takes
+		// four hits, which one set is too short for.
 		Stages = new[]
 		{
 			Stage(StageType.ST_NORMAL, 0f, one),
 			Stage(StageType.ST_NORMAL, 0f, two),
 			Stage(StageType.ST_TIMER, 20f, one),
-			Stage(StageType.ST_BALLOON_CHAR, 0f, balloons),
+			Stage(StageType.ST_BALLOON_CHAR, 0f, balloons, balloons),
 			Stage(StageType.ST_NORMAL, 0f, two, one),
-			Stage(StageType.ST_BALLOON_KEY, 0f, balloons),
+			Stage(StageType.ST_BALLOON_KEY, 0f, balloons, balloons),
 			Stage(StageType.ST_TIMER, 25f, one, two),
 			Stage(StageType.ST_NORMAL, 0f, two, two),
 		};

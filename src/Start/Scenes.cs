@@ -349,7 +349,7 @@ public static partial class Scenes
 		lr.goBalloons = Ui.Go(t, "Balloons");
 		for (int i = 1; i <= 4; i++)
 		{
-			Ui.Picture(lr.goBalloons.transform, "Balloon" + i).color = Color.gray;
+			Ui.Picture(lr.goBalloons.transform, "Balloon" + i, i < 4).color = Color.gray;
 		}
 		lr.goTitleText = Ui.Label(t, "StageTitle", "", false).gameObject;
 		lr.goTimeOver = Ui.Label(t, "TimeOver", "TIME OVER", false).gameObject;
