@@ -27,10 +27,13 @@ public class StageTests : GameTest
 		Assert.Equal(UI_State.Game, UI_Manager.Instance.GetState());
 	}
 
+	/// <summary>Seconds of holding for a jump over 1 to 5 units.</summary>
+	static readonly float[] Holds = { 0f, 0.2f, 0.3f, 0.37f, 0.43f, 0.5f };
+
 	/// <summary>A jump over the gap (units) and its landing.</summary>
 	static void Jump(int gap, float wait = 1.2f)
 	{
-		Engine.Hold(gap == 1 ? 0.2f : gap == 2 ? 0.3f : 0.37f);
+		Engine.Hold(Holds[gap]);
 		Engine.Run(wait);
 	}
 
@@ -170,6 +173,27 @@ public class StageTests : GameTest
 		Assert.Equal(UI_State.Play, UI_Manager.Instance.GetState());
 		Play();
 		Assert.Contains(Object.FindObjectsOfType<SteppingStone>(), s => s.transform.position.z == 13f);
+		NoErrors();
+	}
+
+	[Fact]
+	public void GoalWithoutBalloonsFails()
+	{
+		// a draw that lays the combo balloons on stones 2, 3 and 9, which this route passes by
+		Random.InitState(3);
+		BootAt(1, 1);
+		Play();
+		foreach (int gap in new[] { 1, 4, 2, 5, 3 })
+		{
+			Jump(gap);
+		}
+		Engine.Run(4f);
+
+		Assert.Equal(UI_State.Result_Stage, UI_Manager.Instance.GetState());
+		Assert.Equal("Failed", Title);
+		Assert.False(Result.goNextBtn.activeSelf);
+		Assert.True(Result.goReplyBtn.activeSelf);
+		Assert.Equal(1, Util.Load_PlayerData()._opened_stage_num);
 		NoErrors();
 	}
 
