@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the music and the sound effects. Sound on or off is kept in the save.
+/// Plays the music and the sound effects. Sound on or off is kept in the save and mutes or unmutes
+/// everything heard, the characters' own sources included.
 /// </summary>
 public class SoundManager : Singleton_DontDestroy<SoundManager>
 {
@@ -19,6 +20,7 @@ public class SoundManager : Singleton_DontDestroy<SoundManager>
 		_sfx = gameObject.AddComponent<AudioSource>();
 		_bgm = gameObject.AddComponent<AudioSource>();
 		_bgm.loop = true;
+		AudioListener.volume = IsSoundOn() ? 1f : 0f;
 	}
 
 	public bool IsSoundOn()
@@ -29,6 +31,7 @@ public class SoundManager : Singleton_DontDestroy<SoundManager>
 	public void SetSoundOn(bool on)
 	{
 		DataManager.Instance.SetSoundOn(on);
+		AudioListener.volume = on ? 1f : 0f;
 
 		if (!on)
 		{

@@ -185,6 +185,12 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip); }
     }
 
+    public sealed class AudioListener : Behaviour
+    {
+        /// <summary>The volume of everything heard; 0 mutes every source.</summary>
+        public static float volume { get; set; } = 1f;
+    }
+
     public sealed class ParticleSystem : Component
     {
         public float duration = 1f;
