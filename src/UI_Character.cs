@@ -253,7 +253,6 @@ public class UI_Character : MonoBehaviour {
 			// Buying does not unlock directly; it sends the player to crain mode for that
 			// character's theme.
 			DataManager.Instance.selected_theme_for_crain = char_obj.CrainTheme;
-			GameManager.Instance.gameState = eGameState.GS_CrainGame;
 			LevelManager.Instance.LoadCrainMode("crain");
 			UI_Manager.Instance.UpdateUI();
 		}
