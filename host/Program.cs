@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-    const string Help = "commands: wait SECONDS | press | release | hold SECONDS | click NAME[#N] | key escape | drag NAME DX DY | ad finished|skipped|failed | show | quit";
+    const string Help = "commands: wait SECONDS | press | release | hold SECONDS | click NAME[#N] | key escape | drag NAME DX DY | ad finished|skipped|failed | background | show | quit";
 
     static int Main(string[] args)
     {
@@ -70,6 +70,7 @@ static class Program
                 }
                 Console.WriteLine("the next ad ends " + Advertisement.NextResult);
                 return true;
+            case "background": Engine.ApplicationPause(true); Engine.ApplicationPause(false); break;
             case "show": break;
             case "quit": return false;
             default: Console.WriteLine(Help); return true;

@@ -12,6 +12,7 @@ public class FacebookManager : Singleton_DontDestroy<MonoBehaviour> {
 	}
 
 	protected override void Awake() {
+        base.Awake();
         if (!FB.IsInitialized) {
             // Initialize the Facebook SDK
             FB.Init(InitCallback, OnHideUnity);

@@ -203,9 +203,11 @@ namespace UnityEngine
         public GUIStyleState normal { get { return m_Normal; } }
     }
 
-    /// <summary>OnGUI is not called here: nothing is drawn.</summary>
+    /// <summary>OnGUI runs once a frame; nothing is drawn, the labels are kept.</summary>
     public static class GUI
     {
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        /// <summary>Labels drawn in the last frame (the stand-in's own record).</summary>
+        public static readonly List<string> Labels = new List<string>();
+        public static void Label(Rect position, string text, GUIStyle style) { Labels.Add(text); }
     }
 }

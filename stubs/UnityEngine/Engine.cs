@@ -89,6 +89,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
                 if (mb.m_started && mb.enabled && mb.m_go.IsLive) CallMessage(mb, "LateUpdate", null);
             RunCoroutines(true);
+            GUI.Labels.Clear();
+            foreach (MonoBehaviour mb in s_behaviours.ToArray())
+                if (mb.m_started && mb.enabled && mb.m_go.IsLive) CallMessage(mb, "OnGUI", null);
             RunDestroys();
             SceneManagement.SceneManager.ProcessPending();
             Input.EndFrame();
