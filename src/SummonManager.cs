@@ -108,6 +108,7 @@ public class SummonManager : Singleton_DontDestroy<SummonManager>
 		{
 			_summonee_dictionary.Add (_summonee_info [i]._ID, _summonee_info [i]);
 		}
+		max_height = (int)_summonee_dictionary[eSummoneeID.ST_Eagle]._max_height;
 	}
 
 	/// <summary>
