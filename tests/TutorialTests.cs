@@ -6,7 +6,7 @@ using Xunit;
 /// </summary>
 public class TutorialTests : GameTest
 {
-	static ControllerJumper Jumper { get { return GameManager.Instance.Jumper; } }
+	static ControllerJumper Jumper { get { return Play.Jumper; } }
 
 	static bool PlayerTurn { get { return Jumper.GameInput.UserInput; } }
 
