@@ -40,7 +40,6 @@ public class SummonManager : Singleton_DontDestroy<SummonManager>
 		// Remote values overwrite the inspector values only when UseRemoteSetting is on.
 		RemoteSettings.Updated += SetSummonValues;
 		InitSummoneeInfoDictionary ();
-		max_height = (int)_summonee_dictionary[eSummoneeID.ST_Eagle]._max_height;
 	}
 
 	void SetSummonValues()
