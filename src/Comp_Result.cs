@@ -543,11 +543,13 @@ public class Comp_Result : MonoBehaviour {
             case ShowResult.Skipped:
                 GameManager.Instance.gameContinueState = eVideoForContinueGameState.VFCGS_CANCELED;
                 UnityAnalyticsManager.Instance.AddCustomEvent(eAnalyticsType.B_GAME_CONTINUE_ADS_CANCEL.ToString());
+                UI_Manager.Instance.Set_State( UI_State.None );
                 Debug.Log("The ad was skipped before reaching the end.");
                 break;
             case ShowResult.Failed:
                 GameManager.Instance.gameContinueState = eVideoForContinueGameState.VFCGS_CANCELED;
                 UnityAnalyticsManager.Instance.AddCustomEvent(eAnalyticsType.B_GAME_CONTINUE_ADS_CANCEL.ToString());
+                UI_Manager.Instance.Set_State( UI_State.None );
                 Debug.LogError("The ad failed to be shown.");
                 break;
         }

@@ -256,11 +256,11 @@ public static class Util {
 			// if between near and far
 			if (stones[i].transform.position.z > fromZ && stones[i].transform.position.z < toZ) {
 				// if previous one is bigger, skip
-				if (stones[tempIdx].transform.position.z < stones[i].transform.position.z)
+				if (stones[tempIdx].transform.position.z > fromZ && stones[tempIdx].transform.position.z < stones[i].transform.position.z)
 					continue;
 
 				// if this one is nearer, replace
-				if (stones[tempIdx].transform.position.z > stones[i].transform.position.z) {
+				if (stones[tempIdx].transform.position.z <= fromZ || stones[tempIdx].transform.position.z > stones[i].transform.position.z) {
 					tempIdx = i;
 				}
 				// if on the same distance but higher, replace
