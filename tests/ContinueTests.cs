@@ -135,6 +135,7 @@ public class ContinueTests : EndlessTest
 		Assert.True(Engine.Click("Share"));
 		Assert.Contains(Engine.Log, l => l.StartsWith("Facebook: share dialog"));
 		Assert.True(Engine.Click("Replay"));
+		Assert.False(Shown("Share"));
 		Assert.True(Engine.RunUntil(() => UI_Manager.Instance && Ui == UI_State.Play, 3f));
 
 		ShowResultPanel();
@@ -149,7 +150,6 @@ public class ContinueTests : EndlessTest
 			ShowResultPanel();
 		}
 		Assert.True(Engine.Click("PlayCrane"));
-		Engine.Step();
 		Assert.Equal(eGameState.GS_CrainGame, GameManager.Instance.gameState);
 		Assert.Equal("crain", UnityEngine.SceneManagement.SceneManager.GetSceneAt(1).name);
 	}
