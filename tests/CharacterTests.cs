@@ -10,13 +10,7 @@ public class CharacterTests : GameTest
 	/// <summary>An endless-mode save past the tutorial, owning the characters of the bits given.</summary>
 	void BootWith(ulong owned, int coins = 0, int last_played = 0)
 	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = 1;
-		d._b_stage_mode = false;
-		d._character_collection[0] = owned;
-		d._coin = coins;
-		d._last_played_character = last_played;
-		Util.Save_PlayerData(d);
+		SavePlayed(d => { d._character_collection[0] = owned; d._coin = coins; d._last_played_character = last_played; });
 		Boot();
 		Assert.True(Engine.Click("Characters"));
 	}

@@ -125,9 +125,7 @@ public class ContinueTests : EndlessTest
 	[Fact]
 	public void TheResultPanelButtonsShareReplayOpenSettingsAndTheCrane()
 	{
-		PlayerData save = Util.Load_PlayerData();
-		save._high_score = 1;
-		Util.Save_PlayerData(save);
+		SavePlayed(d => d._b_stage_mode = true);
 		Boot();
 		DataManager.Instance.AddCoinAndSave(GameDynamics.Instance.CoinForCrainGame(eCrainTheme.Theme_Sky));
 

@@ -9,23 +9,17 @@ public class CraneTests : GameTest
 {
 	void Open(int coins, int keyPieces, bool skyUnlocked)
 	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = 1;
-		d._b_stage_mode = false;
-		d._coin = coins;
-		d._collected_key_piece_count = keyPieces;
-		d._keyItemCondition[(int)eConditionalItemType.COIT_Key_Sky] = (byte)(skyUnlocked ? 64 : 0);
-		Util.Save_PlayerData(d);
+		SavePlayed(d =>
+		{
+			d._coin = coins;
+			d._collected_key_piece_count = keyPieces;
+			d._keyItemCondition[(int)eConditionalItemType.COIT_Key_Sky] = (byte)(skyUnlocked ? 64 : 0);
+		});
 		Boot();
 		Assert.True(Engine.Click("CraneGame"));
 		Engine.Run(0.5f);
 		Assert.Equal("crain", SceneManager.GetActiveScene().name);
 		Assert.Null(GameObject.FindGameObjectWithTag("Player"));
-	}
-
-	static bool Shown(string button)
-	{
-		return Engine.Buttons().Any(b => b.name == button);
 	}
 
 	static Vector3[] Coins()

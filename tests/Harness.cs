@@ -43,6 +43,28 @@ public abstract class GameTest : IDisposable
 		Boot();
 	}
 
+	/// <summary>Writes a save past the first-run tutorial in endless mode, changed as given, for the next boot.</summary>
+	protected static void SavePlayed(Action<PlayerData> change = null)
+	{
+		PlayerData d = Util.Load_PlayerData();
+		d._high_score = 1;
+		d._b_stage_mode = false;
+		if (change != null)
+		{
+			change(d);
+		}
+		Util.Save_PlayerData(d);
+	}
+
+	protected static bool Shown(string button)
+	{
+		foreach (UnityEngine.UI.Button b in Engine.Buttons())
+		{
+			if (b.name == button) return true;
+		}
+		return false;
+	}
+
 	protected static void NoErrors()
 	{
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));

@@ -80,14 +80,14 @@ public class HelperTests : GameTest
 	/// <summary>Boots a save past the tutorial in endless mode and starts a run.</summary>
 	void StartRun(int top_score = 1, System.Action<PlayerData> edit = null)
 	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = top_score;
-		d._b_stage_mode = false;
-		if (edit != null)
+		SavePlayed(d =>
 		{
-			edit(d);
-		}
-		Util.Save_PlayerData(d);
+			d._high_score = top_score;
+			if (edit != null)
+			{
+				edit(d);
+			}
+		});
 		Boot();
 		Assert.True(Engine.Click("Play"));
 		Assert.True(Engine.RunUntil(() => UI_Manager.Instance.GetState() == UI_State.Game

@@ -6,25 +6,10 @@ using Xunit;
 /// <summary>J09, J10, J44: the pinata, for a new character or for the free coin.</summary>
 public class PinataTests : GameTest
 {
-	static PlayerData Save(System.Action<PlayerData> change)
-	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = 1;
-		d._b_stage_mode = false;
-		change(d);
-		Util.Save_PlayerData(d);
-		return d;
-	}
-
-	static bool Shown(string button)
-	{
-		return Engine.Buttons().Any(b => b.name == button);
-	}
-
 	[Fact]
 	public void AMetConditionSendsTheTitleToThePinataWhichGivesThatCharacter()
 	{
-		Save(d => d._condition_total_gameplay_num = 10);
+		SavePlayed(d => d._condition_total_gameplay_num = 10);
 		new GameObject("ApplicationSetup").AddComponent<ApplicationSetup>();
 		Engine.Run(1f);
 		Assert.Equal("freecoin", SceneManager.GetActiveScene().name);
@@ -48,7 +33,7 @@ public class PinataTests : GameTest
 	[Fact]
 	public void AReadyFreeCoinIsPaidOnceFromTheTitlesFreeGift()
 	{
-		Save(d => d._ready_to_get_freecoin = true);
+		SavePlayed(d => d._ready_to_get_freecoin = true);
 		Boot();
 		Assert.True(Engine.Click("FreeGift"));
 		Engine.Run(0.5f);
@@ -71,7 +56,7 @@ public class PinataTests : GameTest
 	[Fact]
 	public void TheRunThatMeetsTheStepMakesTheFreeCoinReady()
 	{
-		Save(d => { d._total_gameplay_num = 1; d._total_jump_num_for_freecoin = 20; });
+		SavePlayed(d => { d._total_gameplay_num = 1; d._total_jump_num_for_freecoin = 20; });
 		Boot();
 		Assert.True(Engine.Click("Play"));
 		for (int i = 0; i < 20 && UI_Manager.Instance.GetState() != UI_State.Result; i++)
@@ -94,7 +79,7 @@ public class PinataTests : GameTest
 	[Fact]
 	public void TheStepsWrapAfterTheLastAndWaitWhileAFreeCoinIsUnclaimed()
 	{
-		Save(d => { d._condition_step_of_freecoin = 2; d._total_gameplay_num = 5; d._total_jump_num_for_freecoin = 59; });
+		SavePlayed(d => { d._condition_step_of_freecoin = 2; d._total_gameplay_num = 5; d._total_jump_num_for_freecoin = 59; });
 		Boot();
 		Assert.Equal(3, GameDynamics.Instance._freecoin_conditions.Length);
 

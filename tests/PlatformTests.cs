@@ -10,11 +10,7 @@ public class PlatformTests : GameTest
 	/// <summary>A save past the first-run tutorial, in endless mode.</summary>
 	static void PlayedSave(int vibration_level = 0)
 	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = 1;
-		d._b_stage_mode = false;
-		d._vibration_level = vibration_level;
-		Util.Save_PlayerData(d);
+		SavePlayed(d => d._vibration_level = vibration_level);
 	}
 
 	static void StartRun()

@@ -13,10 +13,7 @@ public abstract class EndlessTest : GameTest
 
 	protected void StartRun()
 	{
-		PlayerData save = Util.Load_PlayerData();
-		save._high_score = 1;
-		save._b_stage_mode = false;
-		Util.Save_PlayerData(save);
+		SavePlayed();
 		Boot();
 		Assert.True(Engine.Click("Play"));
 		Assert.True(Engine.RunUntil(() => GameManager.Instance.gameState == eGameState.GS_Play && Jumper.IsOnGround, 5f));
@@ -59,10 +56,6 @@ public abstract class EndlessTest : GameTest
 		Assert.True(Engine.RunUntil(() => Ui != UI_State.Game, 3f));
 	}
 
-	protected static bool Shown(string button)
-	{
-		return Engine.Buttons().Any(b => b.name == button);
-	}
 }
 
 /// <summary>J04, J13-J16, J30: a run in endless mode, the rules it rests on, and the save at its end.</summary>

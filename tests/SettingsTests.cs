@@ -8,10 +8,7 @@ public class SettingsTests : GameTest
 {
 	void BootPastTutorial(int high_score = 1)
 	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = high_score;
-		d._b_stage_mode = false;
-		Util.Save_PlayerData(d);
+		SavePlayed(d => d._high_score = high_score);
 		Boot();
 	}
 

@@ -12,11 +12,7 @@ public class StageTests : GameTest
 	/// <summary>A save past the tutorial, in stage mode on the stage, with the stages opened so far.</summary>
 	void BootAt(int stage, int opened)
 	{
-		PlayerData d = Util.Load_PlayerData();
-		d._high_score = 1;
-		d._current_stage_num = stage;
-		d._opened_stage_num = opened;
-		Util.Save_PlayerData(d);
+		SavePlayed(d => { d._b_stage_mode = true; d._current_stage_num = stage; d._opened_stage_num = opened; });
 		Boot();
 	}
 
