@@ -25,9 +25,9 @@ public class BGUnit : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs once per instance even across pooled reuses, relying on the pool to keep it alive.
+    /// Runs each time the unit is spawned from the pool, since despawning it stops the loop.
     /// </summary>
-    void Start () {
+    void OnEnable () {
         StartCoroutine ( UpdateLazy () );
     }
 

@@ -214,6 +214,9 @@ public class Comp_Game : MonoBehaviour
 
 		CheckFreeHelperLine();
 
+		if (GameManager.Instance.IsreadyToRideEagle())
+			UpdateRideEagleButton();
+
      	CheckStageMode();
      	
      	StartCoroutine(CheckUIForTutorial());

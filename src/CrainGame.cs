@@ -638,6 +638,7 @@ public class CrainGame : MonoBehaviour
 			CharacterLiet.SetActive(false);
 
 			_b_start_timer_for_continue = true;
+			_current_leftTime = 10f;
 
 			play_game_num ++;
 
@@ -650,13 +651,14 @@ public class CrainGame : MonoBehaviour
 			CharacterSpawner.Instance.RemoveCharacters();
 			play_game_num = 0;
 		}
-		// Must run after b_can_continue_game is set so the matching result buttons show.
+		// Needs picked_character_ID and b_can_continue_game, both set above.
+		ShowPickedCharacterEffect();
+
+		// Must run after b_can_continue_game is set and the coin prize is paid so the matching
+		// result buttons show.
 		CheckCoinForCrainGame();
 		// Draw coin amount of user and for game play
 		SetCoinAmount();
-
-		// Needs picked_character_ID and b_can_continue_game, both set above.
-		ShowPickedCharacterEffect();
 		
 		// BGM
 		SoundManager.Instance.PlayBGM( CrainGameReadyBGM );

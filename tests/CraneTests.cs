@@ -77,14 +77,17 @@ public class CraneTests : GameTest
 	}
 
 	[Fact]
-	public void ACoinFigurePaysTheThemeCoinValue()
+	public void ACoinFigurePaysTheThemeCoinValueBeforeTheResultIsChosen()
 	{
-		Open(500, 1, true);
+		Open(150, 1, true);
 		StartRound();
 		Vector3[] figures = Object.FindObjectsOfType<CrainCharacter>().Select(f => f.transform.position).ToArray();
 		DropOver(Coins().First(c => figures.All(f => Flat(c, f) > 2f)));
-		Assert.Equal(400 + GameDynamics.Instance.ValueOfCoinItem(eCrainTheme.Theme_Sky), DataManager.Instance.Coin);
-		Assert.Equal(400 + GameDynamics.Instance.ValueOfCoinItem(eCrainTheme.Theme_Sky), Util.Load_PlayerData()._coin);
+		Assert.Equal(50 + GameDynamics.Instance.ValueOfCoinItem(eCrainTheme.Theme_Sky), DataManager.Instance.Coin);
+		Assert.Equal(50 + GameDynamics.Instance.ValueOfCoinItem(eCrainTheme.Theme_Sky), Util.Load_PlayerData()._coin);
+		// The prize is counted in the result's coins and pays for the next round.
+		Assert.Equal(DataManager.Instance.Coin.ToString(), GameObject.Find("CraneResultCoins").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.True(Shown("CraneReplay"));
 		NoErrors();
 	}
 
@@ -115,6 +118,7 @@ public class CraneTests : GameTest
 		Open(500, 1, true);
 		StartRound();
 		DropOver(new Vector3(10f, 0f, 10f));
+		Engine.Run(5f);
 		Advertisement.NextResult = ShowResult.Skipped;
 		Assert.True(Engine.Click("CraneWatchAd"));
 		Engine.Run(2f);
@@ -126,6 +130,8 @@ public class CraneTests : GameTest
 		Assert.Equal(300, DataManager.Instance.Coin);
 		DropOver(new Vector3(10f, 0f, 10f));
 		Assert.True(Shown("CraneWatchAd"));
+		// The next offer starts again from its full ten seconds.
+		Assert.Equal("9", GameObject.Find("CraneContinueCount").GetComponent<UnityEngine.UI.Text>().text);
 		Engine.Run(10f);
 		Assert.False(Shown("CraneWatchAd"));
 		Assert.True(Shown("CraneReplay"));

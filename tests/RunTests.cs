@@ -58,7 +58,7 @@ public abstract class EndlessTest : GameTest
 
 }
 
-/// <summary>J04, J13-J16, J30: a run in endless mode, the rules it rests on, and the save at its end.</summary>
+/// <summary>J04, J13-J16, J19, J28, J30: a run in endless mode, the rules it rests on, and the save at its end.</summary>
 public class RunTests : EndlessTest
 {
 	[Fact]
@@ -94,6 +94,39 @@ public class RunTests : EndlessTest
 		Relaunch();
 		Assert.Equal(best, DataManager.Instance.MyHighScore);
 		Assert.Equal(coins, DataManager.Instance.Coin);
+	}
+
+	[Fact]
+	public void BackgroundUnitsAreRemovedBehindThePlayerAlsoWhenSpawnedAgain()
+	{
+		StartRun();
+		while (Jumper.transform.position.z < 130f)
+		{
+			JumpToNext();
+		}
+		Engine.Run(3f);
+		float z = Jumper.transform.position.z;
+		Assert.Contains(Object.FindObjectsOfType<BGUnit>(), u => u.transform.position.z > 100f);
+		Assert.All(Object.FindObjectsOfType<BGUnit>(), u => Assert.True(u.transform.position.z + u.UnitLength + 5f >= z, "unit at " + u.transform.position.z));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ARideEagleOfferLeftUnusedShowsAgainInTheNextRun()
+	{
+		StartRun();
+		JumpToNext();
+		for (int run = 0; run < 2; run++)
+		{
+			FallIntoGap();
+			Assert.True(Engine.Click("NoThanks"));
+			Assert.True(Engine.RunUntil(() => UI_Manager.Instance && Ui == UI_State.Play, 6f));
+			Engine.Run(run == 0 ? GameDynamics.Instance.RideEagleTimeSec + 1f : 0.5f);
+			Assert.True(Engine.Click("Play"));
+			Assert.True(Engine.RunUntil(() => GameManager.Instance.gameState == eGameState.GS_Play && Jumper.IsOnGround, 5f));
+			Assert.True(Shown("RideEagle"), "run " + (run + 2));
+		}
+		NoErrors();
 	}
 
 	[Fact]
