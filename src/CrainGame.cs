@@ -403,6 +403,8 @@ public class CrainGame : MonoBehaviour
 				{
 					// You can play game here
 					b_can_continue_game = false;
+					// Reset so the next offer starts with a full 10 seconds.
+					_current_leftTime = 10f;
 					
 					yield return null;
 
@@ -636,7 +638,6 @@ public class CrainGame : MonoBehaviour
 			CharacterLiet.SetActive(false);
 
 			_b_start_timer_for_continue = true;
-			// Reset so the offer starts with a full 10 seconds.
 			_current_leftTime = 10f;
 
 			play_game_num ++;
@@ -685,6 +686,7 @@ public class CrainGame : MonoBehaviour
 			{
 				_b_start_timer_for_continue = false;
 				b_can_continue_game = false;
+				_current_leftTime = 10f;
 				GameManager.Instance.craingameContinueState = eVideoForContinueCrainGameState.VFCGS_TIMEOVER;
 			}
 		}
