@@ -150,9 +150,7 @@ public class ControllerJumper_Tutorial : ControllerJumper {
 		yield return StartCoroutine(co_ShowStone(0, false));
 		yield return StartCoroutine(co_ShowStone(1, true));
 		yield return new WaitForSeconds(1.0f);	// wait for stone to appear (animation)
-		// Charge time is divided by JumpRate in co_InitialAutoJump, so this is in the same units
-		// as the distance table.
-		yield return StartCoroutine(co_InitialAutoJump(2.34f));
+		yield return StartCoroutine(co_InitialAutoJump(_jump_touch_time_for_dist[1]));
 		yield return new WaitForSeconds(1.0f);
 		ResetToJumpReady();
 

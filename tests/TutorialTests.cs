@@ -20,15 +20,20 @@ public class TutorialTests : GameTest
 		get { return Object.FindObjectOfType<SteppingStoneTutorial>().transform.Find("DummyCoins").gameObject; }
 	}
 
+	/// <summary>The longest the demo held the screen for one jump.</summary>
+	float _longest_demo_hold;
+
 	/// <summary>Starts the tutorial and watches the demo; returns the farthest stone it jumped to.</summary>
 	float WatchDemo()
 	{
 		Assert.True(Engine.Click("Play"));
-		float farthest = 0f;
+		float farthest = 0f, held = 0f;
 		bool demo = false;
 		Assert.True(Engine.RunUntil(() =>
 		{
 			farthest = Mathf.Max(farthest, Jumper.transform.position.z);
+			held = Jumper.GameInput.Auto_HeldDown ? held + Engine.FrameTime : 0f;
+			_longest_demo_hold = Mathf.Max(_longest_demo_hold, held);
 			demo |= !PlayerTurn;
 			return demo && PlayerTurn;
 		}, 30f), "the player's turn never came");
@@ -58,6 +63,7 @@ public class TutorialTests : GameTest
 			Assert.DoesNotContain(b.name, new[] { "Characters", "CraneGame", "HelpButton", "FreeGift", "Settings" });
 		}
 		Assert.True(WatchDemo() >= 3f, "the demo jumps reach the third stone");
+		Assert.True(_longest_demo_hold < GameDynamics.Instance.JumpMax, "each demo jump is charged once, below the gauge's top");
 		Assert.IsType<ControllerJumper_Tutorial>(Jumper);
 		Assert.True(DummyCoins.activeSelf);
 

@@ -71,6 +71,8 @@ public static class GameData
 		};
 		SceneFile.Set(d, "_jump_max", 0.65f);
 		SceneFile.Set(d, "_jump_min", 0.25f);
+		// A tap hops 1.5 units, so the tutorial demo's two taps reach its first and second stones.
+		SceneFile.Set(d, "_min_jump_vel_horizontal_factor", 0.0667f);
 		SceneFile.Set(d, "_vel_horizontal", 5.6f);
 		SceneFile.Set(d, "_need_play_count_for_interstitial", 3);
 		SceneFile.Set(d, "_minimum_score_to_count_play_number", 10);
