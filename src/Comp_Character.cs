@@ -147,8 +147,8 @@ public class Comp_Character : MonoBehaviour
 
 					break;
 				case eCharacterAcquireCondition.Condition_ReachTotalScore:
-					descriptionText.text = "Condition_ReachTotalScore (" + DataManager.Instance.MyHighScore + "/" + req_count + ")";
-					CheckCharacterUnlock(req_count, DataManager.Instance.MyHighScore);
+					descriptionText.text = "Condition_ReachTotalScore (" + DataManager.Instance.MyTotalHighScore + "/" + req_count + ")";
+					CheckCharacterUnlock(req_count, DataManager.Instance.MyTotalHighScore);
 
 					break;
 				}

@@ -90,7 +90,7 @@ public class DataManager : Singleton_DontDestroy<DataManager> {
 
                 // a-6. 모든 테마에서 얻은 전체 최고 점수
                 case eCharacterAcquireCondition.Condition_ReachTotalScore:
-                    b_ok = CheckCharacterUnlock(need_amount, DataManager.Instance.MyHighScore, ch.ID);
+                    b_ok = CheckCharacterUnlock(need_amount, DataManager.Instance.MyTotalHighScore, ch.ID);
                     break;
             }
 
@@ -139,6 +139,15 @@ public class DataManager : Singleton_DontDestroy<DataManager> {
                 return 0;
         }
 
+    }
+
+    /// <summary>
+    /// The best of the three theme slots, whichever theme is current.
+    /// </summary>
+    public int MyTotalHighScore {
+        get {
+            return Mathf.Max(this._my_data._high_score, Mathf.Max(this._my_data._high_score_forest, this._my_data._high_score_valley));
+        }
     }
 
     /// <summary>

@@ -132,6 +132,18 @@ public class CharacterTests : GameTest
 	}
 
 	[Fact]
+	public void TotalScoreConditionCountsTheBestOfEveryTheme()
+	{
+		// the best score is the forest's, while the sky is the theme played
+		SavePlayed(d => { d._character_collection[0] = 1; d._high_score_forest = 300; });
+		new GameObject("ApplicationSetup").AddComponent<ApplicationSetup>();
+		Engine.Run(1f);
+		Assert.Equal("freecoin", SceneManager.GetActiveScene().name);
+		Assert.Equal(eCharacterID.Char_BrownChicken, DataManager.Instance.id_new_character);
+		NoErrors();
+	}
+
+	[Fact]
 	public void IndexStaysWithinTheTab()
 	{
 		BootWith(1);
