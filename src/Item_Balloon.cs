@@ -413,12 +413,11 @@ public class Item_Balloon : Item
 			yield return new WaitForSeconds(item_info.ExposureTime);
 		}
 
-		// stop cycle when the type is locked by touch
-		if (_is_item_locked)
+		// stop cycle when the type is locked by touch, or when no type is available to show
+		if (_is_item_locked || _available_item_bitmask == 0)
 			yield break;
 
 		// Walks types downward, and below 0 wraps to 3. Example: 1 leads to 0, then 0 wraps to 3.
-		// With no type available the loop never waits and restarts at once.
 		int next_item_type = ((int)(item_type) - 1);
 
 		if (next_item_type < 0)

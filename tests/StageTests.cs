@@ -111,6 +111,20 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void BalloonWithNoPrizeReadyIsRevealedWithoutHanging()
+	{
+		BootAt(1, 1);
+		Play();
+		RandomBalloonManager.Instance.InstantiateBalloon(GameManager.Instance.Jumper.transform.position, Quaternion.identity);
+		Engine.Step();
+		Item_Balloon balloon = Object.FindObjectOfType<Item_Balloon>();
+		Assert.Equal(0, balloon.NumberOfAvailableItems);
+		balloon.ProcessPlayerCollision();
+		Engine.Run(1f);
+		NoErrors();
+	}
+
+	[Fact]
 	public void TimedStageRunningOutFails()
 	{
 		BootAt(3, 3);
