@@ -10,8 +10,9 @@ using UnityEngine;
 public class Item_Coin : Item
 {
     /// <summary>
-    /// Once set it stays true, so after the player leaves the summonee the coin snaps its heading
-    /// straight at the player each frame instead of turning gradually.
+    /// Once set it stays true until the coin returns to the pool, so after the player leaves the
+    /// summonee the coin snaps its heading straight at the player each frame instead of turning
+    /// gradually.
     /// </summary>
     private bool _is_final_move_started = false;
     private bool _is_item_moving;
@@ -88,6 +89,14 @@ public class Item_Coin : Item
         StartCoroutine(UpdateLazy_CheckMagnetMode());
 
         ShowTrail(false);
+    }
+    protected override void Reset_Back_To_Pool()
+    {
+        base.Reset_Back_To_Pool();
+
+        // A collected coin goes back without its bob tween, and turns gradually when used again.
+        DeActivateItemMovement();
+        _is_final_move_started = false;
     }
     /// <summary>
     /// Polls once per second and acts only once, when the coin is less than 15 units ahead of the

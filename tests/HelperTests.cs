@@ -14,7 +14,7 @@ static class Play
 	public static float HoldFor(float distance)
 	{
 		GameDynamics d = GameDynamics.Instance;
-		// A charge below JumpMin makes the short hop of about one unit.
+		// A charge below JumpMin makes the short hop onto a stone one unit ahead.
 		float charge = distance < 1.5f ? d.JumpMin * 0.5f
 			: Mathf.Max(distance / (d.JumpHorizontalSpeed * d.JumpAirTimeFactor), d.JumpMin + 0.02f);
 		return charge + Engine.FrameTime;
@@ -102,6 +102,25 @@ public class HelperTests : GameTest
 		item.transform.position = stone.position + Vector3.up * 0.5f;
 		item.transform.Rotate(new Vector3(0, 180, 0));
 		return item;
+	}
+
+	[Fact]
+	public void CollectedBobbingCoinComesBackFromThePoolStill()
+	{
+		StartRun();
+		GameObject prefab = ItemSpawnManager.Instance.DicCollectableItem[eCollectableItemType.coin]._item_prefab;
+		Vector3 in_air = Play.Jumper.transform.position + new Vector3(3f, 2f, 5f);
+		GameObject coin = PoolMan.Instance.SpawnItem(prefab, in_air, Quaternion.identity);
+		Engine.Run(3f);
+		Assert.True(coin.transform.position.y > in_air.y - 1f, "a coin with no stone below bobs");
+		coin.GetComponent<Item_Coin>().ProcessPlayerCollision();
+		Engine.Step();
+
+		Vector3 on_stone = Play.StoneFrom(Play.Jumper.transform.position.z + 3f).position + Vector3.up * 0.75f;
+		Assert.Same(coin, PoolMan.Instance.SpawnItem(prefab, on_stone, Quaternion.identity));
+		Engine.Run(2f);
+		Assert.Equal(on_stone.y, coin.transform.position.y, 2);
+		NoErrors();
 	}
 
 	[Fact]
