@@ -288,8 +288,12 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
     /// </summary>
     void InitCrainGameParam()
     {
+        // When "crain_theme_count" is zero or missing, the goods already set stay.
+        if (RemoteSettings.GetInt("crain_theme_count") == 0)
+        {
+            return;
+        }
         theme_count = RemoteSettings.GetInt("crain_theme_count");
-        // When "crain_theme_count" is zero or missing, the array is empty.
         _crain_goods = new CrainGoodsInfo[theme_count];
 
         for (int i = 0; i < theme_count; i++)
@@ -441,10 +445,9 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
 	void InitCharacterParam()
 	{
 		_gravity = RemoteSettings.GetFloat("gravity");
-		_jump_rate = RemoteSettings.GetFloat("jump_rate");
+		_jump_rate = RemoteSettings.GetFloat("jump_rate", _jump_rate);
 		_air_time_factor = RemoteSettings.GetFloat("air_time_factor") * _jump_rate;
 		_vel_horizontal = RemoteSettings.GetFloat("vel_horizontal");
-		// A jump_rate of zero makes these values infinity or NaN.
 		_jump_max = RemoteSettings.GetFloat("jump_max") / _jump_rate;
 		_jump_min = RemoteSettings.GetFloat("jump_min") / _jump_rate;
 		_stone_center_zone_radius = RemoteSettings.GetFloat("stone_center_zone_radius");

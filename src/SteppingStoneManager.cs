@@ -99,7 +99,7 @@ public class SteppingStoneManager : MonoBehaviour
 		{
 			for (int i = group.Sets.Length - 1; i > 0; i--)
 			{
-				int random_num = UnityEngine.Random.Range(0, i);
+				int random_num = UnityEngine.Random.Range(0, i + 1);
 				GameObject item = group.Sets [i];
 				group.Sets [i] = group.Sets [random_num];
 				group.Sets [random_num] = item;
@@ -376,6 +376,7 @@ public class SteppingStoneManager : MonoBehaviour
 	}
 
 	private int prev_difficulty = -1;
+	private int prev_group_index = -1;
 
 	void Awake()
 	{
@@ -395,9 +396,9 @@ public class SteppingStoneManager : MonoBehaviour
 	{
 		Group selected_group = _group_pools [difficulty].Groups [groupIndex];
 
-		// Buckets are rebuilt only when difficulty differs from the previous call. Otherwise the
-		// buckets from the last rebuild are reused.
-		if (difficulty != prev_difficulty) 
+		// Buckets are rebuilt only when the group or the difficulty differs from the previous call.
+		// Otherwise the buckets from the last rebuild are reused.
+		if (difficulty != prev_difficulty || groupIndex != prev_group_index) 
 		{
 			// Casts 0..6 to RARITY; these are taken as the seven buckets created in Awake.
 			for (int a = 0; a < 7; a++) 
@@ -429,6 +430,7 @@ public class SteppingStoneManager : MonoBehaviour
 		}
 
 		prev_difficulty = difficulty;
+		prev_group_index = groupIndex;
 
 		return selected [UnityEngine.Random.Range(0, selected.Count)].stone;
 	}

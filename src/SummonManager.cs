@@ -57,18 +57,23 @@ public class SummonManager : Singleton_DontDestroy<SummonManager>
 
     /// <summary>
     /// Each key is the ID name plus a field suffix; a missing key leaves that value unchanged.
-    /// max_height keeps the base height for SetCurrentEagleLevel.
+    /// max_height keeps the eagle's base height for SetCurrentEagleLevel, so only the eagle's own
+    /// key changes it.
     /// </summary>
     void InitInfo(eSummoneeID ID)
     {
         string IDname = ID.ToString ();
-        SummoneeInfo curInfo = _summonee_dictionary[eSummoneeID.ST_Eagle];
+        SummoneeInfo curInfo = _summonee_dictionary[ID];
 
         string key;
 
         if(RemoteSettings.HasKey(key = IDname + "_max_height"))
         {
             curInfo._max_height = RemoteSettings.GetFloat(key);
+            if (ID == eSummoneeID.ST_Eagle)
+            {
+                max_height = (int)curInfo._max_height;
+            }
         }
         if(RemoteSettings.HasKey(key = IDname + "_speed_up"))
         {
@@ -99,7 +104,6 @@ public class SummonManager : Singleton_DontDestroy<SummonManager>
             curInfo._duration_cooltime = RemoteSettings.GetFloat(key);
         }
 
-        max_height = (int)curInfo._max_height;
     }
 
 	void InitSummoneeInfoDictionary()

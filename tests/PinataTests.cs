@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J09, J10, J44: the pinata, for a new character or for the free coin.</summary>
-public class PinataTests : GameTest
+public class PinataTests : EndlessTest
 {
 	[Fact]
 	public void AMetConditionSendsTheTitleToThePinataWhichGivesThatCharacter()
@@ -59,14 +59,14 @@ public class PinataTests : GameTest
 		SavePlayed(d => { d._total_gameplay_num = 1; d._total_jump_num_for_freecoin = 20; });
 		Boot();
 		Assert.True(Engine.Click("Play"));
-		for (int i = 0; i < 20 && UI_Manager.Instance.GetState() != UI_State.Result; i++)
+		Assert.True(Engine.RunUntil(() => GameManager.Instance.gameState == eGameState.GS_Play && Jumper.IsOnGround, 5f));
+		for (int i = 0; i < 30 && Jumper.MyScoreCurrent < GameDynamics.Instance.MinimumScoreToCountPlayNumber; i++)
 		{
-			if (!Engine.Click("NoThanks"))
-			{
-				Engine.Hold(0.6f);
-				Engine.Run(1.5f);
-			}
+			JumpToNext();
 		}
+		FallIntoGap();
+		Engine.Click("NoThanks");
+		Assert.True(Engine.RunUntil(() => Ui == UI_State.Result, 5f));
 		Engine.Run(0.5f);
 
 		PlayerData saved = Util.Load_PlayerData();

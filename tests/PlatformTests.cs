@@ -51,11 +51,31 @@ public class PlatformTests : GameTest
 		Assert.Equal(RARITY.Epic, easy[2].StoneSets[0].Rarity);
 		Assert.Equal(21, ItemSpawnManager.Instance.DicCollectableItem[eCollectableItemType.coin]._SpawnRangeTheme[0]._spawn_range[0]._spawn_count_min);
 
+		// A later update without the eagle's height keeps its base: level 4 flies 5 + 2 high each time.
+		GameManager.Instance.CurrentEagleLevel = 4;
+		RemoteSettings.ForceUpdate();
+		Engine.Step();
+		GameManager.Instance.CurrentEagleLevel = 4;
 		StartRun();
 		UI_Manager.Instance.uiList.goGameUI.GetComponent<Comp_Game>().IncreaseEagleProgress(100f);
 		Assert.True(Engine.Click("EagleButton"));
 		Assert.True(Engine.RunUntil(() => GameManager.Instance.Jumper.MySummonee != null, 1f));
 		Assert.Equal(9f, GameManager.Instance.Jumper.MySummonee.MySpeed);
+		float peak = 0f;
+		Engine.RunUntil(() => { peak = Mathf.Max(peak, GameManager.Instance.Jumper.transform.position.y); return false; }, 3f);
+		Assert.InRange(peak, 7f, 8f);
+		NoErrors();
+	}
+
+	[Fact]
+	public void RemoteUpdateWithoutTheRateOrTheCraneCountKeepsThoseOfTheScene()
+	{
+		PlayedSave();
+		Remote("use_remote_setting_on_release=true gravity=30 air_time_factor=2 vel_horizontal=6 jump_max=0.6 jump_min=0.3");
+		Boot();
+		Assert.Equal(0.6f, GameDynamics.Instance.JumpMax);
+		Assert.Equal(2f, GameDynamics.Instance.JumpAirTimeFactor);
+		Assert.Equal(200, GameDynamics.Instance.CoinForCrainGame(eCrainTheme.Theme_Forest));
 		NoErrors();
 	}
 
