@@ -567,6 +567,7 @@ public class ControllerJumper : MonoBehaviour
     public static SteppingStone FindNearestStone(float fromZ, float toZ)
     {
         int nearestIndex = 0;
+        bool found = false;
         SteppingStone[] stones = FindObjectsOfType<SteppingStone>();
         for (int i = 0; i < stones.Length; i++)
         {
@@ -574,11 +575,11 @@ public class ControllerJumper : MonoBehaviour
             {
                 if (stones[i].transform.position.z < toZ)
                 {
-                    if (stones[nearestIndex].transform.position.z < stones[i].transform.position.z)
+                    if (found && stones[nearestIndex].transform.position.z < stones[i].transform.position.z)
                     {
                         continue;
                     }
-                    else if (stones[nearestIndex].transform.position.z > stones[i].transform.position.z)
+                    else if (!found || stones[nearestIndex].transform.position.z > stones[i].transform.position.z)
                     {
                         nearestIndex = i;
                     }
@@ -587,6 +588,7 @@ public class ControllerJumper : MonoBehaviour
                     {
                         nearestIndex = i;
                     }
+                    found = true;
                 }
             }
         }

@@ -165,9 +165,10 @@ public class SteppingStone : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        if (GameManager.Instance == null || GameManager.Instance.gameState != eGameState.GS_Play)
+        // Outside play the explosion waits until play goes on.
+        while (GameManager.Instance == null || GameManager.Instance.gameState != eGameState.GS_Play)
         {
-            yield break;
+            yield return null;
         }
 
         if (Player == null)
@@ -188,11 +189,10 @@ public class SteppingStone : MonoBehaviour
 
                 if (!jumper.IsOnSummonee && Player && _push_player_force != 0)
                 {
-                    // Each difference is signed, not an absolute value, so being on the negative
-                    // side by any amount passes the test.
-                    if (Player.position.x - transform.position.x < 0.05f)
+                    // Only a player within 0.05 of the stone on both x and z is pushed.
+                    if (Mathf.Abs(Player.position.x - transform.position.x) < 0.05f)
                     {
-                        if (Player.position.z - transform.position.z < 0.05f)
+                        if (Mathf.Abs(Player.position.z - transform.position.z) < 0.05f)
                         {
                             jumper.ExplosionReaction(_push_player_force);
                         }
@@ -361,9 +361,9 @@ public class SteppingStone : MonoBehaviour
         // The flag is set before the range check and before the chained calls on neighbours. This
         // stops connected stones from calling each other back without end.
         _is_movement_activated = true;
-        // The sum of the components is tested, not each one, so a range such as (1, 0, -1) counts
-        // as no movement. The stone stays marked as activated and never tries again.
-        if (_move_range.x + _move_range.y + _move_range.z <= 0)
+        // A zero range means no movement. The stone stays marked as activated and never tries
+        // again.
+        if (_move_range == Vector3.zero)
         {
             return;
         }
@@ -422,9 +422,8 @@ public class SteppingStone : MonoBehaviour
 
         transform.rotation = Quaternion.Euler(to_rot);
         var tween_param = new TweenParams().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
-        // The rotation target is an absolute Y of RotationRange, not one taken relative to the
-        // shifted start.
-        transform.DORotate(new Vector3(0, RotationRange, 0), _rotation_duration).SetAs(tween_param);
+        // The rotation target is the shifted start plus the full range.
+        transform.DORotate(new Vector3(0, to_rot.y + RotationRange, 0), _rotation_duration).SetAs(tween_param);
     }
 
     void Update()
@@ -542,8 +541,8 @@ public class SteppingStone : MonoBehaviour
 
         while (true)
         {
-            // Outside play this waits one extra frame and then checks anyway.
-            if (GameManager.Instance == null || GameManager.Instance.gameState != eGameState.GS_Play) { yield return null; }
+            // Outside play this waits until play goes on.
+            while (GameManager.Instance == null || GameManager.Instance.gameState != eGameState.GS_Play) { yield return null; }
 
             yield return new WaitForSeconds(0.5f);
             if (Player)
@@ -608,12 +607,12 @@ public class SteppingStone : MonoBehaviour
             // The original colour is read once, from the shared material's _SColor. The flash goes
             // to white in 0.05 seconds and back in 1 second.
             _original_color = MyRenderer.material.GetColor("_SColor");
+            _current_color = _original_color;
 
             float _duration_forward = 0.05f;
             float _duration_backward = 1.0f;
 
-            // The flash tweens _current_color, which starts at its default value, not at the
-            // original colour.
+            // The flash tweens _current_color, which starts at the original colour.
             MaterialColorEffect("_SColor", Color.white, _duration_forward, (System.Action<bool>)((bool obj) => {
                 MaterialColorEffect("_SColor", _original_color, _duration_backward, (System.Action<bool>)((bool x) => { _color_update_end = true; }));
             }));

@@ -247,6 +247,7 @@ public static class Util {
 		// When no live stone lies strictly between the two Z values, the first stone found is
 		// returned, dead or not; with no stones at all this throws.
 		int tempIdx = 0;
+		bool found = false;
 		// FindObjectsOfType sees only active objects, in no guaranteed order.
 		SteppingStone[] stones = GameObject.FindObjectsOfType<SteppingStone>() as SteppingStone[];
 		for (int i = 0; i < stones.Length; i++) {
@@ -256,17 +257,18 @@ public static class Util {
 			// if between near and far
 			if (stones[i].transform.position.z > fromZ && stones[i].transform.position.z < toZ) {
 				// if previous one is bigger, skip
-				if (stones[tempIdx].transform.position.z > fromZ && stones[tempIdx].transform.position.z < stones[i].transform.position.z)
+				if (found && stones[tempIdx].transform.position.z < stones[i].transform.position.z)
 					continue;
 
 				// if this one is nearer, replace
-				if (stones[tempIdx].transform.position.z <= fromZ || stones[tempIdx].transform.position.z > stones[i].transform.position.z) {
+				if (!found || stones[tempIdx].transform.position.z > stones[i].transform.position.z) {
 					tempIdx = i;
 				}
 				// if on the same distance but higher, replace
-				if (stones[tempIdx].transform.position.y > stones[i].transform.position.y) {
+				if (stones[tempIdx].transform.position.y < stones[i].transform.position.y) {
 					tempIdx = i;
 				}
+				found = true;
 			}
 		}
 

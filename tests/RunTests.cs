@@ -182,4 +182,62 @@ public class RunTests : EndlessTest
 		Assert.Equal(ahead[1].transform.position.z, Jumper.transform.position.z, 2);
 		Assert.Equal(1, Jumper.CurrentComboBonusUnit);
 	}
+
+	/// <summary>A stone off the player's line, its fields set as a scene sets them.</summary>
+	static SteppingStone Stone(Vector3 position, params object[] fields)
+	{
+		GameObject go = new GameObject("Stone_Test");
+		go.layer = 31;
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<MeshRenderer>();
+		go.transform.position = position;
+		SteppingStone stone = go.AddComponent<SteppingStone>();
+		for (int i = 0; i < fields.Length; i += 2)
+		{
+			SceneFile.Set(stone, (string)fields[i], fields[i + 1]);
+		}
+		return stone;
+	}
+
+	[Fact]
+	public void AnExplodingStonePushesOnlyAPlayerOnItAndWaitsWhileTheRunIsStopped()
+	{
+		StartRun();
+		object[] boom = { "_effect_destroy", Prefabs.Explosion, "_life_time", 1f, "_push_player_force", 300f };
+		SteppingStone aside = Stone(Jumper.transform.position + new Vector3(3f, 0f, 2f), boom);
+		Engine.Step();
+		aside.StartSelfDestroySequence();
+		Engine.Run(1.5f);
+		Assert.True(aside == null, "the stone exploded");
+		Assert.True(Jumper.GetComponent<Rigidbody>() == null, "a player away from the stone is not pushed");
+
+		JumpToNext();
+		FallIntoGap();
+		Assert.Equal(UI_State.Result_Continue, Ui);
+		SteppingStone waiting = Stone(Jumper.transform.position + new Vector3(3f, 0f, 12f), boom);
+		Engine.Step();
+		waiting.StartSelfDestroySequence();
+		Engine.Run(1.5f);
+		Assert.True(waiting != null, "no explosion while the run is stopped");
+		Assert.True(Engine.Click("WatchAd"));
+		Assert.True(Engine.RunUntil(() => waiting == null, 6f), "the explosion comes once the run goes on");
+		NoErrors();
+	}
+
+	[Fact]
+	public void ARotatingStoneSwingsAroundItsOwnHeading()
+	{
+		StartRun();
+		SteppingStone stone = Stone(Jumper.transform.position + new Vector3(3f, 0f, 2f), "_rotation_range", 90f);
+		stone.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		float low = 360f, high = 0f;
+		Engine.RunUntil(() =>
+		{
+			low = Mathf.Min(low, stone.transform.eulerAngles.y);
+			high = Mathf.Max(high, stone.transform.eulerAngles.y);
+			return false;
+		}, 7f);
+		Assert.InRange(low, 44f, 46f);
+		Assert.InRange(high, 134f, 136f);
+	}
 }
