@@ -1062,7 +1062,7 @@ public class ControllerJumper : MonoBehaviour
 
     protected void Vibrate_PerfectCombo()
     {
-        if (_cur_combo_perfect < 5)
+        if (_cur_combo_perfect < 5 || !(DataManager.Instance && DataManager.Instance.IsVibrationOn()))
         {
             return;
         }

@@ -142,11 +142,9 @@ public static class Util {
             // Only loading goes through the binder, so every type PlayerData holds must pass
             // IsAllowed or the load throws.
             formatter.Binder = new PlayerDataBinder();
-            FileStream file = File.Open(savePath, FileMode.Open);
-            PlayerData data = (PlayerData)formatter.Deserialize(file);
-            file.Close();
-
-            return data;
+            using (FileStream file = File.Open(savePath, FileMode.Open)) {
+                return (PlayerData)formatter.Deserialize(file);
+            }
         }
 
         // didn't find the file, return default with first character selected

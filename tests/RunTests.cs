@@ -11,9 +11,9 @@ public abstract class EndlessTest : GameTest
 	protected static ControllerJumper Jumper { get { return GameManager.Instance.Jumper; } }
 	protected static UI_State Ui { get { return UI_Manager.Instance.GetState(); } }
 
-	protected void StartRun()
+	protected void StartRun(System.Action<PlayerData> change = null)
 	{
-		SavePlayed();
+		SavePlayed(change);
 		Boot();
 		Assert.True(Engine.Click("Play"));
 		Assert.True(Engine.RunUntil(() => GameManager.Instance.gameState == eGameState.GS_Play && Jumper.IsOnGround, 5f));
@@ -144,6 +144,22 @@ public class RunTests : EndlessTest
 		JumpBy(2.3f);
 		Assert.Equal(8f, Jumper.transform.position.z, 2);
 		Assert.Equal(0, Jumper.MyPerfectComboCurrent);   // on the stone, off its centre
+	}
+
+	[Fact]
+	public void PerfectCombosDoNotVibrateWithVibrationOff()
+	{
+		StartRun(d => d._vibration_level = 0);
+		AndroidJavaObject.Calls.Clear();
+		for (int i = 0; i < 40 && Jumper.MyPerfectComboCurrent < 5; i++)
+		{
+			float z = Jumper.transform.position.z;
+			// a charge above the minimum, which a perfect landing needs
+			JumpBy(Ahead().First(s => s.transform.position.z - z > 2.5f).transform.position.z - z);
+		}
+		Assert.Equal(5, Jumper.MyPerfectComboCurrent);
+		Assert.DoesNotContain(AndroidJavaObject.Calls, c => c.Contains("vibrate"));
+		NoErrors();
 	}
 
 	[Fact]
