@@ -44,7 +44,8 @@ public class CommonSoundManager : Singleton_DontDestroy<CommonSoundManager>
 	}
 
 	/// <summary>
-	/// The loop flag is set on this manager's own source, while the clip plays via SoundManager.
+	/// A looping sound plays on this manager's own source, where StopSound ends it; the others play
+	/// via SoundManager.
 	/// </summary>
 	public void PlaySound(eCommonSound sound_type, bool loop=false)
 	{
@@ -69,6 +70,12 @@ public class CommonSoundManager : Singleton_DontDestroy<CommonSoundManager>
 
 		AudioClip sound_clip = _sound_dictionary[key];
 		if( sound_clip==null ) return;
+
+		if( Audio.loop ){
+			Audio.clip = sound_clip;
+			Audio.Play();
+			return;
+		}
 
 		SoundManager.Instance.PlaySFX( sound_clip );
 	}

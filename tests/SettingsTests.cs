@@ -35,6 +35,18 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
+	public void ALoopingCommonSoundPlaysUntilItIsStopped()
+	{
+		BootPastTutorial();
+		AudioSource source = CommonSoundManager.Instance.GetComponent<AudioSource>();
+		CommonSoundManager.Instance.PlaySound(eCommonSound.CS_Coin, true);
+		Engine.Run(5f);
+		Assert.True(source.isPlaying);
+		CommonSoundManager.Instance.StopSound();
+		Assert.False(source.isPlaying);
+	}
+
+	[Fact]
 	public void VibrationLevelIsSavedPreviewedAndUsedByTheRun()
 	{
 		BootPastTutorial();
