@@ -118,7 +118,7 @@ public class Comp_Game : MonoBehaviour
 		BlinkingObject _text = tStageTimer.GetComponent<BlinkingObject>();
 		_text.enabled = false;
 		
-		tStageTimer.text = time_text + _time.ToString();
+		tStageTimer.text = time_text + _time.ToString("00");
 	}
 	
 	//-------------------------------------------------
@@ -247,9 +247,14 @@ public class Comp_Game : MonoBehaviour
 			{				
 				stage_timer.SetActive(true);
 				
-				int _time = (int)current_timer;
-				SetTimerText(_time);
+				StartTimer();
 			}
+		}
+		else
+		{
+			// An endless run has no stage timer, whatever a stage left behind.
+			current_timer = 0;
+			_b_start_stage_timer = false;
 		}
 	}
 	

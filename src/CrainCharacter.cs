@@ -222,6 +222,8 @@ public class CrainCharacter : MonoBehaviour
 
 	public void InitJump()
 	{	
+		// A hop that is still due from Idle or Ready would go off while stopped.
+		CancelInvoke();
 		MyCharacterController.enabled = false;
 		MyAnimator.SetBool("jump_ready", false);
 		MyAnimator.SetBool("jump_start", false);

@@ -98,6 +98,8 @@ public class CraneTests : GameTest
 		StartRound();
 		DropOver(new Vector3(10f, 0f, 10f));
 		Assert.True(Shown("CraneWatchAd"));
+		// The figures stand still while the offer waits: no hop that was due goes off.
+		Assert.All(Object.FindObjectsOfType<CrainCharacter>(), f => Assert.False(f.GetComponentInChildren<Animator>().GetBool("jump_start")));
 
 		Advertisement.NextResult = ShowResult.Finished;
 		Assert.True(Engine.Click("CraneWatchAd"));
