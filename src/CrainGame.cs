@@ -178,15 +178,18 @@ public class CrainGame : MonoBehaviour
 		_b_watched_video_for_continue = false;
 		_b_start_timer_for_continue = false;
 
-		// If no ad is ready nothing is shown, yet the state is still set to STARTED, so the offer
-		// UI closes and waits for a result that may never come.
+		GameManager.Instance.craingameContinueState = eVideoForContinueCrainGameState.VFCGS_STARTED;
+
+		// If no ad is ready nothing is shown, and the offer ends as a failed ad does.
 		if (Advertisement.IsReady("ContinueCrain"))
 		{
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("ContinueCrain", options);
         }
-
-		GameManager.Instance.craingameContinueState = eVideoForContinueCrainGameState.VFCGS_STARTED;
+		else
+		{
+			HandleShowResult(ShowResult.Failed);
+		}
 	}
 
 	/// <summary>
@@ -213,6 +216,7 @@ public class CrainGame : MonoBehaviour
 	}
 	public void onClick_SkipWatchVideoForContinue()
 	{
+		_b_start_timer_for_continue = false;
 		GameManager.Instance.craingameContinueState = eVideoForContinueCrainGameState.VFCGS_TIMEOVER;
 	}
 	#endregion
@@ -422,10 +426,13 @@ public class CrainGame : MonoBehaviour
 				
 				case eVideoForContinueCrainGameState.VFCGS_STARTED:
 				{
-					// You can go to play game
-					ResultUIType_Continue.SetActive(false);
+					// You can go to play game; the offer is closed and counted once, when the ad starts.
+					if (ResultUIType_Continue.activeSelf)
+					{
+						ResultUIType_Continue.SetActive(false);
 
-					UnityAnalyticsManager.Instance.AddCustomEvent(eAnalyticsType.ADS_CONTINUE_CRANEGAME.ToString());
+						UnityAnalyticsManager.Instance.AddCustomEvent(eAnalyticsType.ADS_CONTINUE_CRANEGAME.ToString());
+					}
 					
 					break;
 				}

@@ -138,6 +138,14 @@ public class CraneTests : GameTest
 		Assert.False(Shown("CraneWatchAd"));
 		Assert.True(Shown("CraneReplay"));
 		NoErrors();
+
+		// An ad no longer loaded when it is asked for ends the offer as a failed one does.
+		StartRound();
+		DropOver(new Vector3(10f, 0f, 10f));
+		Advertisement.Ready = false;
+		Assert.True(Engine.Click("CraneWatchAd"));
+		Engine.Run(1f);
+		Assert.True(Shown("CraneReplay"));
 	}
 
 	[Fact]

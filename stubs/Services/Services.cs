@@ -167,6 +167,8 @@ namespace UnityEngine.Advertisements
     {
         /// <summary>The result the next ad ends with (the host's "ad" command and tests set it).</summary>
         public static ShowResult NextResult = ShowResult.Finished;
+        /// <summary>Whether an ad is loaded and can be shown (tests set it).</summary>
+        public static bool Ready = true;
         /// <summary>Seconds of real time an ad "plays".</summary>
         public static float PlayTime = 1f;
         /// <summary>Placements shown so far (the stand-in's own record).</summary>
@@ -174,7 +176,7 @@ namespace UnityEngine.Advertisements
 
         public static bool isInitialized { get { return true; } }
         public static void Initialize(string gameId, bool testMode = false) { Debug.Log("Ads initialized"); }
-        public static bool IsReady(string placementId) { return true; }
+        public static bool IsReady(string placementId) { return Ready; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
@@ -189,7 +191,7 @@ namespace UnityEngine.Advertisements
             });
         }
 
-        internal static void ResetState() { NextResult = ShowResult.Finished; PlayTime = 1f; Shown.Clear(); }
+        internal static void ResetState() { NextResult = ShowResult.Finished; Ready = true; PlayTime = 1f; Shown.Clear(); }
     }
 }
 
