@@ -217,7 +217,7 @@ public class Comp_Result : MonoBehaviour {
     }
     /// <summary>
     /// An interstitial is shown only when it is due and the device is online. The reward choices
-    /// are laid out here only when no interstitial is due or the device is offline.
+    /// are laid out here when none is shown, or once it has ended.
     /// </summary>
     void CheckInterstitial()
     {
@@ -231,6 +231,10 @@ public class Comp_Result : MonoBehaviour {
                 ShowOptions options = new ShowOptions();
                 options.resultCallback = HandleShowInterStitialResult;
                 Advertisement.Show("Interstitial", options);
+            }
+            else
+            {
+                CheckEnableResultType(false);
             }
         }
         else
@@ -261,6 +265,8 @@ public class Comp_Result : MonoBehaviour {
                 Debug.LogError("HandleShowInterStitialResult ad failed to be shown.");
                 break;
         }
+
+        CheckEnableResultType(false);
     }
 
     void OnDisable()
@@ -507,9 +513,9 @@ public class Comp_Result : MonoBehaviour {
     }
 
     /// <summary>
-    /// The flag and the STARTED state are set even when the ad is not ready. The outcome arrives
-    /// later through HandleShowResult. The timer is stopped so the countdown cannot mark TIMEOVER
-    /// while the ad plays.
+    /// The flag and the STARTED state are set even when the ad is not ready; the outcome arrives
+    /// later through HandleShowResult, at once as a failed ad when none is ready. The timer is
+    /// stopped so the countdown cannot mark TIMEOVER while the ad plays.
     /// </summary>
     public void onClick_WatchVideoForContinue()
     {
@@ -525,6 +531,11 @@ public class Comp_Result : MonoBehaviour {
         goContinue.SetActive(false);
         GameManager.Instance.gameContinueState = eVideoForContinueGameState.VFCGS_STARTED;
         UnityAnalyticsManager.Instance.AddCustomEvent(eAnalyticsType.ADS_CONTINUE_GAME.ToString());
+
+        if (!Advertisement.IsReady("ContinueStageGame"))
+        {
+            HandleShowResult(ShowResult.Failed);
+        }
 
     }
 

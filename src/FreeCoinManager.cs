@@ -175,12 +175,13 @@ public class FreeCoinManager : Singleton_Destroy<FreeCoinManager> {
     }
 
     public void StartOpenSequenceByUIButton() {
-        // Ignored once tapping has scheduled the opening, so Open cannot be triggered twice that
-        // way.
+        // Ignored once tapping or an earlier press has scheduled the opening, so Open cannot be
+        // triggered twice.
         if (_open_sequence_invoked == true) {
             return;
         }
 
+        _open_sequence_invoked = true;
         _is_coin_collected = true;
         ObjTrans.DOPunchScale(new Vector3(0.5f, 0.5f, 0.5f), _staging_time, 20, 2).OnComplete(Open);
     }

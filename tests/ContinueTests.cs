@@ -60,9 +60,10 @@ public class ContinueTests : EndlessTest
 	}
 
 	[Theory]
-	[InlineData(ShowResult.Skipped)]
-	[InlineData(ShowResult.Failed)]
-	public void AnAdNotWatchedToTheEndEndsTheRunWithTheResultSaved(ShowResult result)
+	[InlineData(ShowResult.Skipped, true)]
+	[InlineData(ShowResult.Failed, true)]
+	[InlineData(ShowResult.Failed, false)]
+	public void AnAdNotWatchedToTheEndEndsTheRunWithTheResultSaved(ShowResult result, bool loaded)
 	{
 		StartRun();
 		JumpToNext();
@@ -70,6 +71,7 @@ public class ContinueTests : EndlessTest
 		int best = Jumper.MyScoreCurrent;
 		FallIntoGap();
 		Advertisement.NextResult = result;
+		Advertisement.Ready = loaded;
 		Assert.True(Engine.Click("WatchAd"));
 		Assert.True(Engine.RunUntil(() => Ui == UI_State.Result, 4f));
 		Assert.False(Shown("WatchAd"), "the offer came back");
@@ -112,6 +114,30 @@ public class ContinueTests : EndlessTest
 		Assert.True(Jumper.IsDead);
 		Assert.InRange(Jumper.transform.position.y, LevelManager.Instance.GetHeight_Death() - 0.5f, LevelManager.Instance.GetHeight_Death());
 		Assert.Single(Advertisement.Shown);
+	}
+
+	[Fact]
+	public void TheRewardChoicesComeWhenADueInterstitialIsNotLoaded()
+	{
+		StartRun(d => d._ready_to_get_freecoin = true);
+		JumpToNext();
+		FallIntoGap();
+		Assert.True(Engine.Click("NoThanks"));
+		Assert.True(Engine.RunUntil(() => UI_Manager.Instance && Ui == UI_State.Play, 5f));
+		Engine.Run(GameDynamics.Instance.InterstitialTimeSec + 1f);
+		for (int i = 0; i < GameDynamics.Instance.NeedPlayCountForInterstitial; i++)
+		{
+			GameManager.Instance.PlusPlayCountForInterstitial();
+		}
+
+		Assert.True(Engine.Click("Play"));
+		Assert.True(Engine.RunUntil(() => GameManager.Instance.gameState == eGameState.GS_Play && Jumper.IsOnGround, 5f));
+		JumpToNext();
+		Advertisement.Ready = false;
+		FallIntoGap();
+		Assert.True(Engine.RunUntil(() => Ui == UI_State.Result, 8f), "the run ended");
+		GameObject free_coin = UI_Manager.Instance.uiList.goResultUI.GetComponent<Comp_Result>().TypeOfResult[1];
+		Assert.True(Engine.RunUntil(() => free_coin.activeSelf, 1.4f), "no reward choices without the interstitial");
 	}
 
 	/// <summary>Picking a stage passes through the result state (J06), which shows the panel until the reload.</summary>
