@@ -193,10 +193,11 @@ public class Comp_Character : MonoBehaviour
 
 	void Update()
 	{
-		// Back key returns to play but, unlike onClick_PrevState, does not reset world rendering.
+		// Back key returns to play and resets world rendering, as onClick_PrevState does.
 		if( Input.GetKeyUp(KeyCode.Escape) )
 		{
 			UI_Manager.Instance.Set_State(UI_State.Play);
+			LevelManager.Instance.SetWorldRenderByCurrentTheme();
 		}
 	}
 }

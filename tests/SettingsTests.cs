@@ -151,6 +151,14 @@ public class SettingsTests : GameTest
 		Assert.Equal(UI_State.Play, UI_Manager.Instance.GetState());
 		Assert.False(title.goPopupExit.activeSelf);
 
+		// The character screen's plain showroom light gives way to the world's fog.
+		Assert.True(Engine.Click("Characters"));
+		Assert.False(RenderSettings.fog);
+		Engine.Key(KeyCode.Escape);
+		Assert.Equal(UI_State.Play, UI_Manager.Instance.GetState());
+		Assert.True(RenderSettings.fog);
+		Assert.False(title.goPopupExit.activeSelf);
+
 		Engine.Key(KeyCode.Escape);
 		Assert.True(title.goPopupExit.activeSelf);
 		Engine.Key(KeyCode.Escape);
