@@ -212,14 +212,13 @@ public class Comp_Play : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Checks page 1 before the last page, so with a single page the left arrow is hidden and the
-	/// right arrow stays shown.
+	/// Checks page 1 before the last page; with a single page neither arrow is shown.
 	/// </summary>
 	void CheckPageArrows()
 	{
 		if (_current_stage_page == 1) {			
 			leftButton.SetActive (false);
-			rightButton.SetActive (true);
+			rightButton.SetActive (_max_stage_page > 1);
 		} else if (_current_stage_page == _max_stage_page) {			
 			leftButton.SetActive (true);
 			rightButton.SetActive (false);

@@ -35,7 +35,7 @@ public class FPSCounter : MonoBehaviour
 
 	void Update() 
 	{ 
-		if (Time.realtimeSinceStartup - _start_time > _measure_period) { 
+		if (Time.realtimeSinceStartup - _start_time > _measure_period && _count > 0) { 
 			// Uses unscaled time, so the readout keeps working while time is paused.
 			_average_time = _total_delta_time / _count;
 			_msec = (_average_time * 1000.0f); 
