@@ -520,8 +520,9 @@ public class Comp_Result : MonoBehaviour {
     public void onClick_WatchVideoForContinue()
     {
         _b_start_watching_video_for_continue = true;
+        bool ad_ready = Advertisement.IsReady("ContinueStageGame");
   
-        if (Advertisement.IsReady("ContinueStageGame"))
+        if (ad_ready)
         {
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("ContinueStageGame", options);
@@ -532,7 +533,7 @@ public class Comp_Result : MonoBehaviour {
         GameManager.Instance.gameContinueState = eVideoForContinueGameState.VFCGS_STARTED;
         UnityAnalyticsManager.Instance.AddCustomEvent(eAnalyticsType.ADS_CONTINUE_GAME.ToString());
 
-        if (!Advertisement.IsReady("ContinueStageGame"))
+        if (!ad_ready)
         {
             HandleShowResult(ShowResult.Failed);
         }

@@ -289,11 +289,12 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
     void InitCrainGameParam()
     {
         // When "crain_theme_count" is zero or missing, the goods already set stay.
-        if (RemoteSettings.GetInt("crain_theme_count") == 0)
+        int count = RemoteSettings.GetInt("crain_theme_count");
+        if (count == 0)
         {
             return;
         }
-        theme_count = RemoteSettings.GetInt("crain_theme_count");
+        theme_count = count;
         _crain_goods = new CrainGoodsInfo[theme_count];
 
         for (int i = 0; i < theme_count; i++)

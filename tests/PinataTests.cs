@@ -56,10 +56,7 @@ public class PinataTests : EndlessTest
 	[Fact]
 	public void TheRunThatMeetsTheStepMakesTheFreeCoinReady()
 	{
-		SavePlayed(d => { d._total_gameplay_num = 1; d._total_jump_num_for_freecoin = 20; });
-		Boot();
-		Assert.True(Engine.Click("Play"));
-		Assert.True(Engine.RunUntil(() => GameManager.Instance.gameState == eGameState.GS_Play && Jumper.IsOnGround, 5f));
+		StartRun(d => { d._total_gameplay_num = 1; d._total_jump_num_for_freecoin = 20; });
 		for (int i = 0; i < 30 && Jumper.MyScoreCurrent < GameDynamics.Instance.MinimumScoreToCountPlayNumber; i++)
 		{
 			JumpToNext();
