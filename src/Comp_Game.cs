@@ -312,8 +312,6 @@ public class Comp_Game : MonoBehaviour
 				
 				GameManager.Instance.CurrentEagleLevel++;
 				onClickEagleButton();
-				
-				UnityAnalyticsManager.Instance.AddCustomEvent (eAnalyticsType.ADS_RIDE_EAGLE.ToString());
 				break;
 			case UnityEngine.Advertisements.ShowResult.Skipped:
 				Debug.Log ("The ad was skipped before reaching the end.");

@@ -41,14 +41,15 @@ public class Comp_Pause : MonoBehaviour {                               // 인�
         resumeGo.SetActive(false);      // Cancel 버튼 비활성화
         resumeTextGo.SetActive(true);   // 카운팅할 Go 활성화
         resumeText.text = _currDealy.ToString();    // 3을 Text에 반영
-        // With delayTime 3 the label shows 3, 2, 1, 0, one second apart, then play resumes. If
-        // delayTime is 0 or less, play resumes immediately.
+        // With delayTime 3 the label shows 3, 2, 1, 0, one second apart, and play resumes one second
+        // after 0. If delayTime is 0 or less, only that last second is waited.
         for (int i = 0; i < delayTime; ++i)
         {
             yield return new WaitForSecondsRealtime(1);     // 1초 기다린 후
             _currDealy -= 1;                                // 현재 딜레이 행수 1씩 빼기
             resumeText.text = _currDealy.ToString();        // Text에 반영
         }
+        yield return new WaitForSecondsRealtime(1);         // 카운트 후 1초 기다린 후
 
         // _isPlaying is not cleared here. It is reset only by OnEnable.
         UI_Manager.Instance.Set_State(UI_State.Game);       // 다시 게임 UI로 변경

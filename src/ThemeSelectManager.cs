@@ -189,8 +189,6 @@ public class ThemeSelectManager : Singleton_Destroy<ThemeSelectManager> {
 				} else {
 					_themes [(int)theme_type]._t_requirement_amount_of_key.text = (key_count_collected_today - key_count).ToString () + " KEY";
 				}
-
-				_themes [(int)theme_type]._t_requirement_amount_of_key.text = string.Empty;
 			}
 
 

@@ -29,6 +29,10 @@ public class ContinueTests : EndlessTest
 		Assert.Equal(UI_State.Pause, Ui);
 		Assert.Equal(inAir, Jumper.transform.position);
 		Engine.Run(1f);
+		// 0 is shown for a second too
+		Assert.Equal("0", Object.FindObjectOfType<Comp_Pause>().resumeText.text);
+		Assert.Equal(UI_State.Pause, Ui);
+		Engine.Run(1f);
 		Assert.Equal(UI_State.Game, Ui);
 		Assert.Equal(eGameState.GS_Play, GameManager.Instance.gameState);
 		Engine.Run(1f);
@@ -47,7 +51,7 @@ public class ContinueTests : EndlessTest
 		float stone = Object.FindObjectsOfType<SteppingStone>().Select(s => s.transform.position.z).Where(z => z > fell - 0.5f).Min();
 		Assert.True(Engine.Click("WatchAd"));
 		Assert.True(Engine.RunUntil(() => Ui == UI_State.Pause, 2f));
-		Assert.True(Engine.RunUntil(() => Ui == UI_State.Game, 4f));
+		Assert.True(Engine.RunUntil(() => Ui == UI_State.Game, 5f));
 		Assert.Equal(eGameState.GS_Play, GameManager.Instance.gameState);
 		Engine.Run(0.5f);
 		Assert.True(Jumper.IsOnGround);

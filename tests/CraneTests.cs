@@ -156,6 +156,7 @@ public class CraneTests : GameTest
 		// Sky takes one piece, Forest shows the other two of its four.
 		Transform forest = GameObject.Find("ForestPuzzle").transform;
 		Assert.Equal(2, Enumerable.Range(0, forest.childCount).Count(i => !forest.GetChild(i).gameObject.activeSelf));
+		Assert.Equal("2 KEYS", GameObject.Find("ForestKeysNeeded").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.False(Shown("UnlockForest"));
 
 		Assert.True(Engine.Click("UnlockSky"));

@@ -188,6 +188,8 @@ public class HelperTests : GameTest
 		Assert.True(Engine.RunUntil(() => Play.Jumper.MySummonee != null, 2f));
 		Assert.Equal(1, GameManager.Instance.CurrentEagleLevel);
 		Assert.Equal("Level2", Hud.eagleLevelText.text);
+		// one count for each ad started
+		Assert.Equal(2, UnityEngine.Analytics.Analytics.Events.FindAll(e => e.Key == "ADS_RIDE_EAGLE").Count);
 		Engine.Run(1.5f);
 		// The eagle climbs to its base height plus half a unit per level.
 		Assert.True(Play.Jumper.transform.position.y > 4f);
