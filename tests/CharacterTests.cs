@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J07, J33-J35: the character screen.</summary>
+/// <summary>The character screen.</summary>
 public class CharacterTests : GameTest
 {
 	/// <summary>An endless-mode save past the tutorial, owning the characters of the bits given.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The components no game scene holds, each put on an object and run (section 7).</summary>
+/// <summary>The components no game scene holds, each put on an object and run.</summary>
 public class ComponentTests : GameTest
 {
 	static T Put<T>(string name, System.Action<T> setup = null) where T : Component

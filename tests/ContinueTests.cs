@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>J24 pause, J29 second chance by ad, J31 the result panel's buttons.</summary>
+/// <summary>Pause, second chance by ad, the result panel's buttons.</summary>
 public class ContinueTests : EndlessTest
 {
 	[Fact]
@@ -144,7 +144,7 @@ public class ContinueTests : EndlessTest
 		Assert.True(Engine.RunUntil(() => free_coin.activeSelf, 1.4f), "no reward choices without the interstitial");
 	}
 
-	/// <summary>Picking a stage passes through the result state (J06), which shows the panel until the reload.</summary>
+	/// <summary>Picking a stage passes through the result state, which shows the panel until the reload.</summary>
 	void ShowResultPanel()
 	{
 		Assert.True(Engine.Click("Stages"));

@@ -4,7 +4,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J08, J40-J43: the crane game, opened from the title.</summary>
+/// <summary>The crane game, opened from the title.</summary>
 public class CraneTests : GameTest
 {
 	void Open(int coins, int keyPieces, bool skyUnlocked)

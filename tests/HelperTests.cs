@@ -71,7 +71,7 @@ static class Play
 }
 
 /// <summary>
-/// Issue 9, J17-J22: the helpers and pickups inside an endless run.
+/// The helpers and pickups inside an endless run.
 /// </summary>
 public class HelperTests : GameTest
 {

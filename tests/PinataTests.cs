@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J09, J10, J44: the pinata, for a new character or for the free coin.</summary>
+/// <summary>The pinata, for a new character or for the free coin.</summary>
 public class PinataTests : EndlessTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
 
-/// <summary>J02 remote tuning, J46 analytics, J47 Facebook activation, J48 vibration.</summary>
+/// <summary>Remote tuning, analytics, Facebook activation, vibration.</summary>
 public class PlatformTests : GameTest
 {
 	/// <summary>A save past the first-run tutorial, in endless mode.</summary>

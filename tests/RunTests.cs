@@ -58,7 +58,7 @@ public abstract class EndlessTest : GameTest
 
 }
 
-/// <summary>J04, J13-J16, J19, J28, J30: a run in endless mode, the rules it rests on, and the save at its end.</summary>
+/// <summary>A run in endless mode, the rules it rests on, and the save at its end.</summary>
 public class RunTests : EndlessTest
 {
 	[Fact]
@@ -203,7 +203,7 @@ public class RunTests : EndlessTest
 	static SteppingStone Stone(Vector3 position, params object[] fields)
 	{
 		GameObject go = new GameObject("Stone_Test");
-		go.layer = 31;
+		go.layer = Prefabs.LAYER_STONE;
 		go.AddComponent<BoxCollider>();
 		go.AddComponent<MeshRenderer>();
 		go.transform.position = position;

@@ -4,7 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J01: the save file.</summary>
+/// <summary>The save file.</summary>
 public class SaveTests : GameTest
 {
 	[Fact]

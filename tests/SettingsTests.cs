@@ -3,7 +3,7 @@ using Lean.Localization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J11, J12, J27, J36-J39: settings, the title's back key, leaderboards and competitors.</summary>
+/// <summary>Settings, the title's back key, leaderboards and competitors.</summary>
 public class SettingsTests : GameTest
 {
 	void BootPastTutorial(int high_score = 1)

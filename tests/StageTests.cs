@@ -3,7 +3,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J05, J06, J25, J26, J32: stage mode, from the title's grid to the stage result.</summary>
+/// <summary>Stage mode, from the title's grid to the stage result.</summary>
 public class StageTests : GameTest
 {
 	/// <summary>The stage's jumps from stone to stone on the Stage_1 layout (0 3 5 7 9 12 15).</summary>
@@ -90,7 +90,7 @@ public class StageTests : GameTest
 	{
 		PlayerData d = Util.Load_PlayerData();
 		d._stage_info[0] = 0x14;
-		d._stage_info[3] = 0x20;
+		d._stage_info[3] = (byte)eStageLevelStates.SLS_Completed_Character;
 		Util.Save_PlayerData(d);
 		BootAt(2, 4);
 		Engine.Click("Stages");
@@ -238,8 +238,8 @@ public class StageTests : GameTest
 	/// <summary>A balloon stage ends when its balloon pops: the character stage gives its character
 	/// and 50 coins, the key stage a key piece.</summary>
 	[Theory]
-	[InlineData(4, 0x20)]
-	[InlineData(6, 0x40)]
+	[InlineData(4, (int)eStageLevelStates.SLS_Completed_Character)]
+	[InlineData(6, (int)eStageLevelStates.SLS_Completed_Key)]
 	public void BalloonStageEndsWithItsPrize(int stage, int bit)
 	{
 		BootAt(stage, stage);

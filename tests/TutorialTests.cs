@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 16, J45: the first-run tutorial.
+/// The first-run tutorial.
 /// </summary>
 public class TutorialTests : GameTest
 {
