@@ -15,7 +15,7 @@ public class ApplicationSetup : Singleton_DontDestroy<ApplicationSetup>
 {
 	public static ApplicationSetup Instance
 	{
-		get { return (ApplicationSetup)InstanceBase; }
+		get { return InstanceBase; }
 	}
 
 	SocialManager _social_manager = new SocialManager();

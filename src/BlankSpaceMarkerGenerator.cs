@@ -26,7 +26,7 @@ public class BlankSpaceMarkerGenerator : Singleton_Destroy<BlankSpaceMarkerGener
 		get{ return _marker_prefab_landing; }
 	}
 	public static BlankSpaceMarkerGenerator Instance{
-		get{ return InstanceBase as BlankSpaceMarkerGenerator; }
+		get{ return InstanceBase; }
 	}
 	private Transform _player;
 	private Transform Player{
@@ -49,7 +49,7 @@ public class BlankSpaceMarkerGenerator : Singleton_Destroy<BlankSpaceMarkerGener
 
 	void CreateMarker()
 	{
-		_marker = Instantiate(_marker_prefab, Player.position, Quaternion.identity) as GameObject;
+		_marker = Instantiate(_marker_prefab, Player.position, Quaternion.identity);
 		_marker.SetActive(false);
 	}
 

@@ -34,7 +34,7 @@ public class CharacterGenerator : Singleton_DontDestroy<CharacterGenerator>
 
 	public static CharacterGenerator Instance{
 		get{ 
-			return InstanceBase as CharacterGenerator;
+			return InstanceBase;
 		}
 	}
 
@@ -93,7 +93,7 @@ public class CharacterGenerator : Singleton_DontDestroy<CharacterGenerator>
 
 	public GameObject InstantiateCharacter(eCharacterID selected, Vector3 pos, Quaternion rot)
 	{
-		return Instantiate( _character_dictionary[selected].MeshPrefab, pos, rot) as GameObject;
+		return Instantiate( _character_dictionary[selected].MeshPrefab, pos, rot);
 	}
 
 	public void CreateSelectedCharacter(eCharacterID selected )
@@ -185,7 +185,7 @@ public class CharacterGenerator : Singleton_DontDestroy<CharacterGenerator>
 		// With an empty owned list, Range(0,0) returns 0 and the indexer throws.
 		int index = Random.Range(0, myCharacterList.Count);
 
-		return (eCharacterID)myCharacterList[index];
+		return myCharacterList[index];
 	}
 
 	List<eCharacterID> MakeMyCollectionList()
@@ -235,7 +235,7 @@ public class CharacterGenerator : Singleton_DontDestroy<CharacterGenerator>
 		if( list.Count >0 ){
 			int index = Random.Range(0, list.Count);
 			
-			return (eCharacterID)list[index];
+			return list[index];
 		}
 			
 		// Chicken is returned when every matching balloon-only character is already owned.

@@ -88,7 +88,7 @@ public class CharacterMovementDrawing : MonoBehaviour
 	IEnumerator InitMarkerCurve()
 	{
 		for( int i=0; i<_marker_curve.Length; i++ ){
-			_marker_curve[i]  = Instantiate( BlankSpaceMarkerGenerator.Instance.MarkerPrefabCurve ) as GameObject;
+			_marker_curve[i]  = Instantiate( BlankSpaceMarkerGenerator.Instance.MarkerPrefabCurve );
 			yield return null;
 		}
 	}

@@ -20,7 +20,7 @@ public class CommonEffectManager : Singleton_Destroy<CommonEffectManager>
 	protected Dictionary<string,ParticleSystem> _effect_dictionary = new Dictionary<string, ParticleSystem>();
 
 	public static CommonEffectManager Instance{
-		get{ return InstanceBase as CommonEffectManager; }
+		get{ return InstanceBase; }
 	}
 
 	void Start()

@@ -19,7 +19,7 @@ public class CommonSoundManager : Singleton_DontDestroy<CommonSoundManager>
 	protected Dictionary<string,AudioClip> _sound_dictionary = new Dictionary<string, AudioClip>();
 
 	public static CommonSoundManager Instance{
-		get{ return InstanceBase as CommonSoundManager; }
+		get{ return InstanceBase; }
 	}
 
 	private AudioSource Audio{

@@ -92,7 +92,7 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
         {
 			// The sound manager may be absent, so each sound is guarded with Unity's object bool
 			// check.
-			if ((bool)CommonSoundManager.Instance) {
+			if (CommonSoundManager.Instance) {
 				CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Coin, false);
 			}
 
@@ -146,9 +146,9 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 			yield return new WaitForSeconds (1.0f);
 
 			// 성공일때
-			if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & 32) != 0
-				|| (DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & 64) != 0) {
-				if ((bool)CommonSoundManager.Instance) {
+			if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & (int)eStageLevelStates.SLS_Completed_Character) != 0
+				|| (DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & (int)eStageLevelStates.SLS_Completed_Key) != 0) {
+				if (CommonSoundManager.Instance) {
 					CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo5, false);
 				}
 
@@ -178,8 +178,8 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 				
 			yield return new WaitForSeconds (1.0f);
 
-			if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & 64) != 0) {
-				if ((bool)CommonSoundManager.Instance) {
+			if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & (int)eStageLevelStates.SLS_Completed_Key) != 0) {
+				if (CommonSoundManager.Instance) {
 					CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo5, false);
 				}
 
@@ -228,7 +228,7 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 					int reward = 30;
 
 					while (repeat_times < reward) {
-						if ((bool)CommonSoundManager.Instance) {
+						if (CommonSoundManager.Instance) {
 							CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Coin, false);
 						}
 
@@ -270,21 +270,21 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 					
 				if(current_combo == 1) {
 						yield return new WaitForSeconds(0.5f);
-					if ((bool)CommonSoundManager.Instance) {
+					if (CommonSoundManager.Instance) {
 						CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo1, false);
 					}
 
 					goBalloons.transform.GetChild(0).GetComponent<Image>().color = Color.white;
 				} else if(current_combo == 2) {
 						yield return new WaitForSeconds(0.5f);
-					if ((bool)CommonSoundManager.Instance) {
+					if (CommonSoundManager.Instance) {
 						CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo1, false);
 					}
 
 					goBalloons.transform.GetChild(0).GetComponent<Image>().color = Color.white;
 
 						yield return new WaitForSeconds(0.5f);
-					if ((bool)CommonSoundManager.Instance) {
+					if (CommonSoundManager.Instance) {
 						CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo2, false);
 					}
 
@@ -293,21 +293,21 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 					// Three balloons use 0.3 s steps, 0.9 s total, versus 0.5 s steps for one or
 					// two.
 					yield return new WaitForSeconds(0.3f);
-					if ((bool)CommonSoundManager.Instance) {
+					if (CommonSoundManager.Instance) {
 						CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo1, false);
 					}
 
 					goBalloons.transform.GetChild(0).GetComponent<Image>().color = Color.white;
 
 					yield return new WaitForSeconds(0.3f);
-					if ((bool)CommonSoundManager.Instance) {
+					if (CommonSoundManager.Instance) {
 						CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo2, false);
 					}
 
 					goBalloons.transform.GetChild(1).GetComponent<Image>().color = Color.white;
 
 					yield return new WaitForSeconds(0.3f);
-					if ((bool)CommonSoundManager.Instance) {
+					if (CommonSoundManager.Instance) {
 						CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Combo3, false);
 					}
 
@@ -323,7 +323,7 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 
 						while (repeat_times < reward)
 						{
-							if ((bool)CommonSoundManager.Instance) {
+							if (CommonSoundManager.Instance) {
 								CommonSoundManager.Instance.PlaySound (eCommonSound.CS_Coin, false);
 							}
 

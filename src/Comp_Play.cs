@@ -275,7 +275,7 @@ public class Comp_Play : MonoBehaviour {
 					}
 
 					Vector3 pos = new Vector3 (sample.image.rectTransform.anchoredPosition.x + sample.image.rectTransform.rect.width * col, sample.image.rectTransform.anchoredPosition.y + sample.image.rectTransform.rect.height * row);
-					Button copy = Instantiate (sample) as Button;
+					Button copy = Instantiate (sample);
 					copy.image.rectTransform.SetParent (goStageList.gameObject.transform);
 
 					// block_form/2 is integer division, so with 5 this is the sprite width times

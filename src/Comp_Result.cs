@@ -635,7 +635,7 @@ public class Comp_Result : MonoBehaviour {
                 // The text shows the whole seconds left: 4.3 s shows "4", and under 1 s shows "0".
                 // The fill is 1 − left/5, so 4 s left gives 0.2.
                 continue_CountdownText.text = Mathf.FloorToInt( _current_leftTime % 60 ).ToString();
-                continue_CountdownImage.fillAmount = 1.0f - _current_leftTime / (float)COUNT_DOWN_SECOND;
+                continue_CountdownImage.fillAmount = 1.0f - _current_leftTime / COUNT_DOWN_SECOND;
             }
             else
             {

@@ -544,7 +544,7 @@ public class CrainGame : MonoBehaviour
 		{
 			ResultPickedEffect.SetActive(true);
 			SoundManager.Instance.PlaySFX(GetCharacterSound);
-			picked_character = (GameObject)Instantiate(CharacterSpawner.Instance.CoinObj);
+			picked_character = Instantiate(CharacterSpawner.Instance.CoinObj);
 			picked_character.transform.SetParent(Character_pos.transform);
 			picked_character.transform.localScale = new Vector3( 0.1f, 0.1f, 0.1f);
 			picked_character.transform.localPosition = new Vector3( 0f, 0.015f, 0f);

@@ -31,7 +31,7 @@ public class DataManager : Singleton_DontDestroy<DataManager> {
     public static DataManager Instance {
 
         get {
-            return (DataManager)InstanceBase;
+            return InstanceBase;
         }
     }
 

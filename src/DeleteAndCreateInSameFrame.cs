@@ -17,11 +17,11 @@ public class DeleteAndCreateInSameFrame : MonoBehaviour
         // removes every pool at once.
         while (true)
         {
-            SpawnPool pool = (SpawnPool)Instantiate(poolPrefab);
+            SpawnPool pool = Instantiate(poolPrefab);
             yield return new WaitForSeconds(2);
             PoolManager.Pools.Destroy(pool.poolName);
 
-            pool = (SpawnPool)Instantiate(poolPrefab);
+            pool = Instantiate(poolPrefab);
             yield return new WaitForSeconds(2);
             PoolManager.Pools.DestroyAll();
         }

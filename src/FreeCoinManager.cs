@@ -61,7 +61,7 @@ public class FreeCoinManager : Singleton_Destroy<FreeCoinManager> {
 
     public static FreeCoinManager Instance {
         get {
-            return (FreeCoinManager)InstanceBase;
+            return InstanceBase;
         }
     }
 

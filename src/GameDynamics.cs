@@ -14,7 +14,7 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
     {
         get
         {
-            return ((GameDynamics)InstanceBase);
+            return InstanceBase;
         }
     }
 

@@ -45,7 +45,7 @@ public class GameManager : Singleton_DontDestroy<GameManager>
     {
         get
         {
-            return ((GameManager)InstanceBase);
+            return InstanceBase;
         }
     }
 

@@ -101,7 +101,7 @@ public class ItemSpawnManager : Singleton_Destroy<ItemSpawnManager>
     {
         get
         {
-            return InstanceBase as ItemSpawnManager;
+            return InstanceBase;
         }
     }
     private Transform Player

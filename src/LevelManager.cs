@@ -38,7 +38,7 @@ public class LevelManager : Singleton_DontDestroy<LevelManager>
 {
 	public static LevelManager Instance
 	{
-		get { return (LevelManager)InstanceBase; }
+		get { return InstanceBase; }
 	}
 
 	public Theme[] _Themes;

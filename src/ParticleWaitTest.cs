@@ -13,14 +13,14 @@ public class ParticleWaitTest : MonoBehaviour
         var particlesPool = PoolManager.Pools[particlesPoolName];
         ParticleSystem prefab = particleSystemPrefab;
         // Spawns reuse the prefab's own position and rotation, not this object's.
-        Vector3 prefabXform = particleSystemPrefab.transform.position;
+        Vector3 prefabPos = particleSystemPrefab.transform.position;
         Quaternion prefabRot = particleSystemPrefab.transform.rotation;
 
         while (true)
         {
             yield return new WaitForSeconds(this.spawnInterval);
 
-            ParticleSystem emitter = (ParticleSystem)particlesPool.Spawn(prefab, prefabXform, prefabRot);
+            ParticleSystem emitter = particlesPool.Spawn(prefab, prefabPos, prefabRot);
 
             // Check every 3 seconds while the emitter is still alive
             while (emitter.IsAlive(true))
@@ -30,12 +30,12 @@ public class ParticleWaitTest : MonoBehaviour
                 yield return new WaitForSeconds(3);
             }
 
-            ParticleSystem inst = (ParticleSystem)particlesPool.Spawn(prefab, prefabXform, prefabRot);
+            ParticleSystem inst = particlesPool.Spawn(prefab, prefabPos, prefabRot);
             particlesPool.Despawn(inst.transform, 2f);
 
             yield return new WaitForSeconds(2);
             // This third instance is not despawned here.
-            particlesPool.Spawn(prefab, prefabXform, prefabRot);
+            particlesPool.Spawn(prefab, prefabPos, prefabRot);
         }
     }
 }

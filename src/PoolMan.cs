@@ -9,7 +9,7 @@ public class PoolMan : Singleton_DontDestroy<PoolMan>
 {
 	public static PoolMan Instance
 	{
-		get { return (PoolMan)InstanceBase; }
+		get { return InstanceBase; }
 	}
 
 	SpawnPool _items;

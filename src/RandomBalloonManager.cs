@@ -27,7 +27,7 @@ public class RandomBalloonManager : Singleton_DontDestroy<RandomBalloonManager>
 {
 	public static RandomBalloonManager Instance
 	{
-		get { return (RandomBalloonManager)InstanceBase; }
+		get { return InstanceBase; }
 	}
 
 	[SerializeField] GameObject _balloon_prefab;

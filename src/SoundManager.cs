@@ -8,7 +8,7 @@ public class SoundManager : Singleton_DontDestroy<SoundManager>
 {
 	public static SoundManager Instance
 	{
-		get { return (SoundManager)InstanceBase; }
+		get { return InstanceBase; }
 	}
 
 	AudioSource _sfx;

@@ -613,9 +613,9 @@ public class SteppingStone : MonoBehaviour
             float _duration_backward = 1.0f;
 
             // The flash tweens _current_color, which starts at the original colour.
-            MaterialColorEffect("_SColor", Color.white, _duration_forward, (System.Action<bool>)((bool obj) => {
-                MaterialColorEffect("_SColor", _original_color, _duration_backward, (System.Action<bool>)((bool x) => { _color_update_end = true; }));
-            }));
+            MaterialColorEffect("_SColor", Color.white, _duration_forward, (bool obj) => {
+                MaterialColorEffect("_SColor", _original_color, _duration_backward, (bool x) => { _color_update_end = true; });
+            });
 
             StartCoroutine(UpdateMaterialColor("_SColor"));
             return true;

@@ -31,7 +31,7 @@ public class SummonManager : Singleton_DontDestroy<SummonManager>
 	{
 		get
 		{ 
-			return (SummonManager)InstanceBase; 
+			return InstanceBase; 
 		}
 	}
 

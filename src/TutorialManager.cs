@@ -8,7 +8,7 @@ public class TutorialManager : Singleton_Destroy<TutorialManager>
 {
 	public static TutorialManager Instance
 	{
-		get { return (TutorialManager)InstanceBase; }
+		get { return InstanceBase; }
 	}
 
 	/// <summary>

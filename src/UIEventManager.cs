@@ -26,7 +26,7 @@ public class UIEventManager : Singleton_DontDestroy<UIEventManager> {
 	private bool _b_pressed_catch	= false;
 
 	public static UIEventManager Instance {
-		get { return (UIEventManager)Singleton_DontDestroy<UIEventManager>.InstanceBase; }
+		get { return Singleton_DontDestroy<UIEventManager>.InstanceBase; }
 	}
 
 	public bool GetKeyPressed(string key_name) {

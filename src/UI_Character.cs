@@ -288,7 +288,7 @@ public class UI_Character : MonoBehaviour {
 				continue;
 			}
 
-			GameObject go_char = (GameObject)Instantiate(allChars[i].MeshPrefab);
+			GameObject go_char = Instantiate(allChars[i].MeshPrefab);
 
 			go_char.transform.SetParent (trParaent, false);
 

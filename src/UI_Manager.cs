@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 public class UI_Manager : Singleton_Destroy<UI_Manager> {
 	public uiList 			uiList;
 	public  static UI_Manager		Instance {
-		get { return (UI_Manager)Singleton_Destroy<UI_Manager>.InstanceBase; }
+		get { return Singleton_Destroy<UI_Manager>.InstanceBase; }
 	}
 
 	public UI_State 		uiState {get; private set;}

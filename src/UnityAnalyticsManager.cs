@@ -8,7 +8,7 @@ using UnityEngine.Analytics;
 /// </summary>
 public class UnityAnalyticsManager : Singleton_DontDestroy<UnityAnalyticsManager> {
 	public static UnityAnalyticsManager Instance {
-		get { return (UnityAnalyticsManager)Singleton_DontDestroy<UnityAnalyticsManager>.InstanceBase; }
+		get { return Singleton_DontDestroy<UnityAnalyticsManager>.InstanceBase; }
 	}
 
 	void Start () {}

@@ -247,7 +247,7 @@ public static class Util {
 		int tempIdx = 0;
 		bool found = false;
 		// FindObjectsOfType sees only active objects, in no guaranteed order.
-		SteppingStone[] stones = GameObject.FindObjectsOfType<SteppingStone>() as SteppingStone[];
+		SteppingStone[] stones = GameObject.FindObjectsOfType<SteppingStone>();
 		for (int i = 0; i < stones.Length; i++) {
 			if(stones[i].IsDead) // dead? skip
 				continue;
@@ -275,7 +275,7 @@ public static class Util {
     }
 
     public static void PauseMovingStonesBetweenZ(float fromZ, float toZ, bool pause) {
-		SteppingStone[] stones = GameObject.FindObjectsOfType<SteppingStone>() as SteppingStone[];
+		SteppingStone[] stones = GameObject.FindObjectsOfType<SteppingStone>();
 		for (int i = 0; i < stones.Length; i++) {
 			// if between near and far
 			if (stones[i].transform.position.z > fromZ && stones[i].transform.position.z < toZ) {
