@@ -112,7 +112,7 @@ public class CharacterGenerator : Singleton_DontDestroy<CharacterGenerator>
 		else{
         	_current_player.AddComponent<ControllerJumper>();
 			_current_player.AddComponent<AutoInput>();
-			var draw = _current_player.AddComponent<CharacterMovementDrawing>();
+			_current_player.AddComponent<CharacterMovementDrawing>();
 			IsTutorialCharacter = false;
         }
 

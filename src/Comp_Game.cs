@@ -99,8 +99,7 @@ public class Comp_Game : MonoBehaviour
 
 	private void StartTimer()
 	{
-		int _time = (int)current_timer;
-		SetTimerText(_time);
+		SetTimerText((int)current_timer);
 		
 		_b_time_over = false;
 		_b_text_color = false;

@@ -131,9 +131,7 @@ public class Comp_Play : MonoBehaviour {
 
 	void CheckGameMode()
 	{
-		bool isStageMode = DataManager.Instance.IsStageMode ();
-
-		if (isStageMode == true) {
+		if (DataManager.Instance.IsStageMode () == true) {
 			_game_mode.text = "ENDLESS MODE";
 			_stage_level.gameObject.SetActive (true);
 			_stage_level.text = "LEVEL " + DataManager.Instance.GetStageLevel ().ToString ();

@@ -1046,13 +1046,11 @@ public class ControllerJumper : MonoBehaviour
 		}
 
         Vector3 landedStonePosition = landedStone.position;
+        landedStonePosition.y = 0;
+        Vector3 jumperPosition = transform.position;
+        jumperPosition.y = 0;
 
-        Vector3 vct1 = landedStonePosition;
-        vct1.y = 0;
-        Vector3 vct2 = transform.position;
-        vct2.y = 0;
-
-        float distance = (vct1 - vct2).magnitude;
+        float distance = (landedStonePosition - jumperPosition).magnitude;
         if (distance < GameDynamics.Instance.StoneCenterZoneRadius && _elapsed_time_pressed > GameDynamics.Instance.JumpMin)
         {
             return true;
@@ -1186,8 +1184,7 @@ public class ControllerJumper : MonoBehaviour
     }
     float JumpChargingRate()
     {
-        float r = (_elapsed_time_pressed /  GameDynamics.Instance.JumpMax) * 0.7f;
-        return r;
+        return (_elapsed_time_pressed /  GameDynamics.Instance.JumpMax) * 0.7f;
     }
 
     bool _doJump = false;
@@ -1669,8 +1666,7 @@ public class ControllerJumper : MonoBehaviour
         {
             return 0;
         }
-        int total = toZ - fromZ - 1;
-        return total;
+        return toZ - fromZ - 1;
     }
 
     int CountEmptyCellsBetweenZ(int fromZ, int toZ)
@@ -1685,9 +1681,7 @@ public class ControllerJumper : MonoBehaviour
             return 0;
         }
         int total = toZ - fromZ - 1;
-        int count = total - CountStonesBetweenZ(fromZ, toZ);
-
-        return count;
+        return total - CountStonesBetweenZ(fromZ, toZ);
     }
 
     int GetComboBonusPoint()

@@ -217,7 +217,7 @@ public class ControllerJumper_Tutorial : ControllerJumper {
 		yield return new WaitForSeconds(delay);
 
 		// finishied
-		int currCharIndex = CharacterGenerator.Instance.CharacterID2Index(eCharacterID.Char_Chicken);
+		CharacterGenerator.Instance.CharacterID2Index(eCharacterID.Char_Chicken);
 		DataManager.Instance.SaveLastPlayedCharacter(eCharacterID.Char_Chicken);
 		DataManager.Instance.SetRandomCharacterOn(false);
 		TutorialManager.Instance.IsTutorialOn = false;

@@ -200,8 +200,7 @@ public class CrainCharacter : MonoBehaviour
 		} else {
 			_char_direction = Vector3.back;
 		}
-		Quaternion rotation = Quaternion.LookRotation(_char_direction);
-		transform.rotation = rotation;
+		transform.rotation = Quaternion.LookRotation(_char_direction);
 		
 		// Random press time between 0.2 and 0.4 sets both jump speeds for this hop.
 		_elapsed_time_pressed = Random.Range(0.2f, 0.4f);

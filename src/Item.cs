@@ -269,9 +269,7 @@ public class Item : MonoBehaviour
 		RaycastHit hit;
 		Vector3 origin = transform.position;
 		origin.y += 5f;
-		bool res = Physics.Raycast(origin, Vector3.down, out hit, 10f, 1 << 31);
-		
-		if(res)
+		if(Physics.Raycast(origin, Vector3.down, out hit, 10f, 1 << 31))
 		{
 			// Returns null when the hit object has no SteppingStone component.
 			return hit.collider.gameObject.GetComponent<SteppingStone>();

@@ -409,9 +409,7 @@ public class ItemSpawnManager : Singleton_Destroy<ItemSpawnManager>
             nearestStonesEndZ = end;
         }
 
-        Vector3 emptyStonePosition = FindNearestEmptyStonePositionBetweenZ(nearestStonesStartZ, nearestStonesEndZ, type);
-
-        return emptyStonePosition;
+        return FindNearestEmptyStonePositionBetweenZ(nearestStonesStartZ, nearestStonesEndZ, type);
 	}
 
     /// <summary>

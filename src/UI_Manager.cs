@@ -45,8 +45,7 @@ public class UI_Manager : Singleton_Destroy<UI_Manager> {
 		// pass state names as strings.
 		if(System.Enum.IsDefined(typeof(UI_State), p_String))
 		{
-			UI_State _state = (UI_State)System.Enum.Parse(typeof(UI_State), p_String);
-			Set_State(_state);
+			Set_State((UI_State)System.Enum.Parse(typeof(UI_State), p_String));
 		}
 		else
 		{
@@ -98,8 +97,7 @@ public class UI_Manager : Singleton_Destroy<UI_Manager> {
 			break;
 
 		case UI_State.Result_Continue:
-			GameObject goResultUI = uiList.goResultUI;
-			goResultUI.GetComponent<Comp_Result>().ShowContinuePopup();
+			uiList.goResultUI.GetComponent<Comp_Result>().ShowContinuePopup();
 			break;
 
 		case UI_State.Setting:
