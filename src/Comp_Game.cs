@@ -444,9 +444,9 @@ public class Comp_Game : MonoBehaviour
 		// Displayed level is one-based and capped at 5; level 1 keeps the text's current colour.
 		int nCurrentEagleLevel = GameManager.Instance.CurrentEagleLevel + 1;
 
-		if (nCurrentEagleLevel > 5)
+		if (nCurrentEagleLevel > GameManager.MAX_EAGLE_LEVEL)
 		{
-			nCurrentEagleLevel = 5;
+			nCurrentEagleLevel = GameManager.MAX_EAGLE_LEVEL;
 		}
 
 		switch (nCurrentEagleLevel)

@@ -200,7 +200,7 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 			goBalloons.transform.GetChild (2).gameObject.SetActive (false);
 
 			// 성공일때
-			if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & 128) != 0) { //(성공이라면 128이 라벨이 들어온다)
+			if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & (int)eStageLevelStates.SLS_Completed_Timer) != 0) { //(성공이라면 128이 라벨이 들어온다)
 				// Bit 128 alone does not mean Completed. IsSucceedStageTimerMode decides the
 				// title, and the bonus below depends only on bit 2.
 				if(GameManager.Instance.IsSucceedStageTimerMode) {			//(풍선을 팝한 갯수가 설정한 숫자보다 지정되면 달성)
@@ -217,7 +217,7 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 
 				// Bit 2 marks the bonus as already collected, so the 30 coins are paid once per
 				// stage. Here coins are added after the count finishes, unlike RewardCoin.
-				if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & 2) == 0) { //(이미 보상을 받았는지 체크)
+				if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & (int)eStageLevelStates.SLS_GetBonus) == 0) { //(이미 보상을 받았는지 체크)
 					yield return new WaitForSeconds (1.0f);
 										
 					goCoinBonus.SetActive(true);
@@ -314,7 +314,7 @@ public class Comp_LevelResult : MonoBehaviour {				// 미션 클리어 후 Level
 					goBalloons.transform.GetChild(2).GetComponent<Image>().color = Color.white;
 
 					// 3개 만족
-					if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & 2) == 0) {
+					if((DataManager.Instance.GetLevelStates(DataManager.Instance.GetStageLevel()) & (int)eStageLevelStates.SLS_GetBonus) == 0) {
 												
 						goCoinBonus.SetActive(true);
 

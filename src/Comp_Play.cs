@@ -296,7 +296,7 @@ public class Comp_Play : MonoBehaviour {
 
 							// For balloon-character stages, bit 0x20 of the level state marks it
 							// as cleared; a cleared one shows a check and is not clickable again.
-							if ((DataManager.Instance.GetLevelStates (level) & 0x20) != 0) {
+							if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Character) != 0) {
 								Transform check = copy.gameObject.transform.Find ("check");
 								Image check_image = check.GetComponent<Image> ();
 								check_image.enabled = true;
@@ -310,7 +310,7 @@ public class Comp_Play : MonoBehaviour {
 							key_image.enabled = true;
 
 							// For balloon-key stages, bit 0x40 plays the same cleared role.
-							if ((DataManager.Instance.GetLevelStates (level) & 0x40) != 0) {
+							if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Key) != 0) {
 								Transform check = copy.gameObject.transform.Find ("check");
 								Image check_image = check.GetComponent<Image> ();
 								check_image.enabled = true;
@@ -322,7 +322,7 @@ public class Comp_Play : MonoBehaviour {
 							Image key_image = key.GetComponent<Image> ();
 							key_image.enabled = true;
 
-							if ((DataManager.Instance.GetLevelStates (level) & 0x80) != 0) {
+							if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Timer) != 0) {
 								level_number.text = level.ToString ();
 								AddListener (copy, level);
 							} else {
@@ -362,15 +362,15 @@ public class Comp_Play : MonoBehaviour {
 
 					// The combo marks are checked from 0x10 down to 0x04, so only the highest set
 					// bit shows one balloon_combo badge.
-					if ((DataManager.Instance.GetLevelStates (level) & 0x10) != 0) {
-						Transform check = copy.gameObject.transform.Find ("balloon_combo3");
-						check.gameObject.SetActive (true);
-					} else if ((DataManager.Instance.GetLevelStates (level) & 0x08) != 0) {
-						Transform check = copy.gameObject.transform.Find ("balloon_combo2");
-						check.gameObject.SetActive (true);					
-					} else if ((DataManager.Instance.GetLevelStates (level) & 0x04) != 0) {
-						Transform check = copy.gameObject.transform.Find ("balloon_combo1");
-						check.gameObject.SetActive (true);
+					if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Combo3) != 0) {
+						Transform combo_badge = copy.gameObject.transform.Find ("balloon_combo3");
+						combo_badge.gameObject.SetActive (true);
+					} else if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Combo2) != 0) {
+						Transform combo_badge = copy.gameObject.transform.Find ("balloon_combo2");
+						combo_badge.gameObject.SetActive (true);					
+					} else if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Combo1) != 0) {
+						Transform combo_badge = copy.gameObject.transform.Find ("balloon_combo1");
+						combo_badge.gameObject.SetActive (true);
 					} 
 
 					// Filled by stage number, so StageItem[i] always holds stage i+1, which the

@@ -108,8 +108,8 @@ public class Comp_Setting : MonoBehaviour {
     public void onClick_VibrationLevelPlus()
     {
         CancelInvoke("StopVibration");
-       if (_vibration_level + 1 > 5)
-        _vibration_level = 5;
+       if (_vibration_level + 1 > DataManager.VIBRATION_MAX_LEVEL)
+        _vibration_level = DataManager.VIBRATION_MAX_LEVEL;
         else
         {
             _vibration_level++;
@@ -134,8 +134,8 @@ public class Comp_Setting : MonoBehaviour {
         public void onClick_VibrationLevelMinus()
     {
         CancelInvoke("StopVibration");
-        if (_vibration_level - 1 < 0)
-            _vibration_level = 0;
+        if (_vibration_level - 1 < DataManager.VIBRATION_MIN_LEVEL)
+            _vibration_level = DataManager.VIBRATION_MIN_LEVEL;
         else
         {
             _vibration_level--;

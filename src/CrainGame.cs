@@ -592,8 +592,8 @@ public class CrainGame : MonoBehaviour
 
 	void SetMapNameAndCharacterName(int character_ID)
 	{
-		// -1 is compared here as the value of the coin prize ID.
-		if(character_ID == -1)
+		// CID_None_For_Crain (-1) is compared here as the value of the coin prize ID.
+		if(character_ID == (int)eCharacterID.CID_None_For_Crain)
 		{
 			MapTitle.text = "Bonus";
 			

@@ -385,7 +385,7 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
 		{
 			// Themes whose enum value is above 2 stop the loop. This relies on the _Themes order,
 			// since break also skips every theme that follows.
-			if ((int)theme._theme > 2) break;
+			if ((int)theme._theme > (int)eTheme.Theme_Valley) break;
 			for ( int g = 0; g < theme._SteppingStoneManager._group_pools.Length; g++ )
 			{
 				for ( int i = 0; i < theme._SteppingStoneManager._group_pools[g].Groups.Length; i++ )
