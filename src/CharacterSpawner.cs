@@ -64,17 +64,17 @@ public class CharacterSpawner : Singleton_Destroy<CharacterSpawner>
                 CharacterSpwanPosObj.transform.position.y, 
                 CharacterSpwanPosObj.transform.position.z + 
                 Random.Range(-5, 5));
-                GameObject obj = Instantiate(character.MeshPrefab, pos, Quaternion.identity);
-                CrainCharacter script = obj.AddComponent<CrainCharacter>();
-                script.CharacterID = character.ID;
+                GameObject figure = Instantiate(character.MeshPrefab, pos, Quaternion.identity);
+                CrainCharacter crain_character = figure.AddComponent<CrainCharacter>();
+                crain_character.CharacterID = character.ID;
                 // Assumes every figure prefab has an Animator in its hierarchy; a prefab without
                 // one throws here after it was already instantiated.
-                obj.GetComponentInChildren<Animator>().gameObject.AddComponent<AnimationEventHandler>();
+                figure.GetComponentInChildren<Animator>().gameObject.AddComponent<AnimationEventHandler>();
 
-                _trail_renderer = obj.GetComponentInChildren<TrailRenderer>();
+                _trail_renderer = figure.GetComponentInChildren<TrailRenderer>();
                 if(_trail_renderer)
                     _trail_renderer.enabled = false;
-                _spawned_character.Add(obj);
+                _spawned_character.Add(figure);
             }
         }
 
@@ -88,12 +88,12 @@ public class CharacterSpawner : Singleton_Destroy<CharacterSpawner>
             // Coins get a second offset of -2 to 1 on top of the -5 to 4 scatter, so they land
             // between -7 and 5 units from the spawn point, at a fixed height instead of the spawn
             // point's.
-            GameObject obj = Instantiate(CoinObj, 
+            GameObject coin = Instantiate(CoinObj, 
             new Vector3(pos.x + Random.Range(-2, 2), 
             _coin_y_pos, 
             pos.z + Random.Range(-2, 2)), 
             Quaternion.identity);
-            _spawned_coin.Add(obj);
+            _spawned_coin.Add(coin);
         }
     }
 
@@ -118,8 +118,8 @@ public class CharacterSpawner : Singleton_Destroy<CharacterSpawner>
         {
             // Every tracked figure carries CrainCharacter because SpawnCharacters adds it, but a
             // figure destroyed elsewhere would still be in the list.
-            CrainCharacter script = item.GetComponent<CrainCharacter>();
-            script.SetMovingPause = true;
+            CrainCharacter crain_character = item.GetComponent<CrainCharacter>();
+            crain_character.SetMovingPause = true;
         }
     }
 
@@ -127,8 +127,8 @@ public class CharacterSpawner : Singleton_Destroy<CharacterSpawner>
     {
         foreach (var item in _spawned_character)
         {
-            CrainCharacter script = item.GetComponent<CrainCharacter>();
-            script.SetMovingPause = false;
+            CrainCharacter crain_character = item.GetComponent<CrainCharacter>();
+            crain_character.SetMovingPause = false;
         }
     }
 

@@ -114,8 +114,8 @@ public class Comp_Game : MonoBehaviour
 		SoundManager.Instance.SetBGMSpeed(1);
 
 		tStageTimer.color = Color.white;
-		BlinkingObject _text = tStageTimer.GetComponent<BlinkingObject>();
-		_text.enabled = false;
+		BlinkingObject blinking = tStageTimer.GetComponent<BlinkingObject>();
+		blinking.enabled = false;
 		
 		tStageTimer.text = time_text + _time.ToString("00");
 	}

@@ -318,9 +318,9 @@ public class Comp_Play : MonoBehaviour {
 								AddListener (copy, level);
 							}
 						} else if (LevelManager.Instance.GetStageInfo (level).stage_type == StageType.ST_TIMER) {
-							Transform key = copy.gameObject.transform.Find ("timer_image");
-							Image key_image = key.GetComponent<Image> ();
-							key_image.enabled = true;
+							Transform timer = copy.gameObject.transform.Find ("timer_image");
+							Image timer_image = timer.GetComponent<Image> ();
+							timer_image.enabled = true;
 
 							if ((DataManager.Instance.GetLevelStates (level) & (int)eStageLevelStates.SLS_Completed_Timer) != 0) {
 								level_number.text = level.ToString ();
@@ -332,9 +332,9 @@ public class Comp_Play : MonoBehaviour {
 							// For ordinary stages, the one matching the saved current stage gets
 							// an extra highlight image.
 							if (level == DataManager.Instance.GetStageLevel ()) {
-								Transform check = copy.gameObject.transform.Find ("Image");
-								Image check_image = check.GetComponent<Image> ();
-								check_image.enabled = true;
+								Transform highlight = copy.gameObject.transform.Find ("Image");
+								Image highlight_image = highlight.GetComponent<Image> ();
+								highlight_image.enabled = true;
 							}
 
 							level_number.text = level.ToString ();
@@ -350,9 +350,9 @@ public class Comp_Play : MonoBehaviour {
 							Image key_image = key.GetComponent<Image> ();
 							key_image.enabled = true;
 						} else if (LevelManager.Instance.GetStageInfo (level).stage_type == StageType.ST_TIMER) {
-							Transform key = copy.gameObject.transform.Find ("timer_image");
-							Image key_image = key.GetComponent<Image> ();
-							key_image.enabled = true;
+							Transform timer = copy.gameObject.transform.Find ("timer_image");
+							Image timer_image = timer.GetComponent<Image> ();
+							timer_image.enabled = true;
 						} else {
 							Transform locked_image = copy.gameObject.transform.Find ("locked_image");
 							Image locked_image_image = locked_image.GetComponent<Image> ();

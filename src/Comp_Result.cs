@@ -340,17 +340,17 @@ public class Comp_Result : MonoBehaviour {
 
         }
 
-        List<int> arr = new List<int>();
+        List<int> result_types = new List<int>();
 
         // The crane game is offered at random, and only when coins cover the Sky theme cost.
         if (SimpleRandomTrueOrFalse() && DataManager.Instance.Coin >= GameDynamics.Instance.CoinForCrainGame(eCrainTheme.Theme_Sky))
-        {   arr.Add(0);    
+        {   result_types.Add((int)ResultType.CRAIN_GAME);    
 
         }
 
         if (DataManager.Instance.IsEnableGetFreeCoin())
         {
-            arr.Add(1);
+            result_types.Add((int)ResultType.FREE_COIN);
         }
 
 
@@ -371,7 +371,7 @@ public class Comp_Result : MonoBehaviour {
                 int req_count = RandomBalloonManager.Instance.GetNumPlayToSpawnItem(eRandomItemType.RIT_KeyPiece);
 
 
-                arr.Add(3);
+                result_types.Add((int)ResultType.BALLOON_ITEM);
                 if (DataManager.Instance.PlayCountForRandomItemKeyPiece < RandomBalloonManager.Instance.GetNumPlayToSpawnItem(eRandomItemType.RIT_KeyPiece))
                 {
                     _num_for_key.text = (req_count - play_count).ToString() + " " + LeanLocalization.GetTranslationText("GamePlayForKey");
@@ -396,7 +396,7 @@ public class Comp_Result : MonoBehaviour {
                 int req_count = RandomBalloonManager.Instance.GetNumPlayToSpawnItem(eRandomItemType.RIT_Character);
                 int play_count = DataManager.Instance.PlayCountForRandomItemCharacter;
 
-                arr.Add(3);
+                result_types.Add((int)ResultType.BALLOON_ITEM);
                 if (DataManager.Instance.PlayCountForRandomItemCharacter < RandomBalloonManager.Instance.GetNumPlayToSpawnItem(eRandomItemType.RIT_Character))
                 {
                     _num_for_key.text = (req_count - play_count).ToString() + " " + LeanLocalization.GetTranslationText("GamePlayForCharacter");
@@ -413,28 +413,28 @@ public class Comp_Result : MonoBehaviour {
 
         // A single choice is centred; two or three fill the first, second and third slots in list
         // order.
-        if (arr.Count == 1)
+        if (result_types.Count == 1)
         {
-            TypeOfResult[arr[0]].SetActive(true);
-            TypeOfResult[arr[0]].GetComponent<RectTransform>().anchoredPosition = MiddlePos.anchoredPosition;
+            TypeOfResult[result_types[0]].SetActive(true);
+            TypeOfResult[result_types[0]].GetComponent<RectTransform>().anchoredPosition = MiddlePos.anchoredPosition;
         }
         else
         {
 
-            for(int index = 0; index< arr.Count; index ++)
+            for(int index = 0; index< result_types.Count; index ++)
             {
-                TypeOfResult[arr[index]].SetActive(true);
+                TypeOfResult[result_types[index]].SetActive(true);
                 if ( index == 0)
                 {
-                    TypeOfResult[arr[index]].GetComponent<RectTransform>().anchoredPosition = FirstPos.anchoredPosition;
+                    TypeOfResult[result_types[index]].GetComponent<RectTransform>().anchoredPosition = FirstPos.anchoredPosition;
                 }
                 else if ( index == 1 )
                 {
-                    TypeOfResult[arr[index]].GetComponent<RectTransform>().anchoredPosition = SecondPos.anchoredPosition;
+                    TypeOfResult[result_types[index]].GetComponent<RectTransform>().anchoredPosition = SecondPos.anchoredPosition;
                 }
                 else if( index == 2 )
                 {
-                    TypeOfResult[arr[index]].GetComponent<RectTransform>().anchoredPosition = ThirdPos.anchoredPosition;
+                    TypeOfResult[result_types[index]].GetComponent<RectTransform>().anchoredPosition = ThirdPos.anchoredPosition;
                 }
 
                 // Only three slots exist, so any entries after the third are not placed.

@@ -759,8 +759,8 @@ public class ControllerJumper : MonoBehaviour
                 SteppingStone s = _hit_stone.GetComponent<SteppingStone>();
                 if (s.IsMoving)
 				{
-					float vel_x = 0;
-					float vel_z = 0;
+					float pos_x = 0;
+					float pos_z = 0;
 
                     Vector3 pos_delta = _hit_stone.position - _hit_stone_prev_position;
                     if (Vector3.zero == _hit_stone_prev_position || pos_delta == Vector3.zero)
@@ -771,10 +771,10 @@ public class ControllerJumper : MonoBehaviour
 					}
 					else
 					{
-						vel_x = pos_delta.x + transform.position.x;
-						vel_z = pos_delta.z + transform.position.z;
+						pos_x = pos_delta.x + transform.position.x;
+						pos_z = pos_delta.z + transform.position.z;
 
-                        transform.position = new Vector3(vel_x, transform.position.y, vel_z);
+                        transform.position = new Vector3(pos_x, transform.position.y, pos_z);
                         _speed_vertical -= MyCharacterDynamics.Gravity * Time.deltaTime;
 						MyCharacterController.Move( new Vector3( 0, _speed_vertical, 0 ) );
 					}
@@ -940,10 +940,10 @@ public class ControllerJumper : MonoBehaviour
 
         if (s.RotationRange > 0f)
         {
-            Vector3 d = s.transform.rotation.eulerAngles - _rot_stone_start;
+            Vector3 rot_delta = s.transform.rotation.eulerAngles - _rot_stone_start;
 
-            Vector3 t = _rot_jumper_start + d;
-            transform.rotation = Quaternion.Euler(t);
+            Vector3 rot_target = _rot_jumper_start + rot_delta;
+            transform.rotation = Quaternion.Euler(rot_target);
 
             _is_rotation_guiding_marker_active = true;
             BlankSpaceMarkerGenerator.Instance.ShowBlankMarkerNow(true);
@@ -1483,9 +1483,9 @@ public class ControllerJumper : MonoBehaviour
         string itemName = CharacterGenerator.Instance.DicCharacter[_selected_character].LocalizationName();
         ItemUI.SetGotItemName(itemName);
 
-        GameObject obj = CharacterGenerator.Instance.InstantiateCharacter(_selected_character, new Vector3(0f, 0f, 0f), Quaternion.identity);
-        obj.transform.position = _balloon_ui_position_character;
-        obj.transform.rotation = Quaternion.Euler(_balloon_ui_rotation);
+        GameObject characterModel = CharacterGenerator.Instance.InstantiateCharacter(_selected_character, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        characterModel.transform.position = _balloon_ui_position_character;
+        characterModel.transform.rotation = Quaternion.Euler(_balloon_ui_rotation);
 
         DataManager.Instance.SetLevelStates(DataManager.Instance.GetStageLevel(), eStageLevelStates.SLS_Completed_Character);
 

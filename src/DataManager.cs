@@ -579,14 +579,14 @@ public class DataManager : Singleton_DontDestroy<DataManager> {
     // 코인 획득 조건 달성했는지 체크
     public void CheckLevelUpConditionStep() {
         if (_my_data._ready_to_get_freecoin == false) {
-            int temp_i = _my_data._condition_step_of_freecoin;
+            int current_step = _my_data._condition_step_of_freecoin;
 
             // Moves one step when both play and jump counts reach the current step's targets. The
             // counters restart and the free coin becomes claimable; after the last step, it wraps
             // to step 0 and the completed cycle count grows by one.
             if (GameDynamics.Instance._freecoin_conditions.Length > 0 &&
-                GameDynamics.Instance._freecoin_conditions[temp_i].need_number_of_play <= _my_data._total_gameplay_num &&
-                GameDynamics.Instance._freecoin_conditions[temp_i].need_number_of_jump <= _my_data._total_jump_num_for_freecoin) {
+                GameDynamics.Instance._freecoin_conditions[current_step].need_number_of_play <= _my_data._total_gameplay_num &&
+                GameDynamics.Instance._freecoin_conditions[current_step].need_number_of_jump <= _my_data._total_jump_num_for_freecoin) {
 
                 _my_data._condition_step_of_freecoin += 1;
                 _my_data._total_jump_num_for_freecoin = 0;
@@ -664,24 +664,24 @@ public class DataManager : Singleton_DontDestroy<DataManager> {
     /// and 3 keys collected, the second theme shows 2.
     /// </summary>
     public int GetCurrentKeyPieceCountByTheme(eCrainTheme theme_type) {
-        int num_of_key_in_lv_zero = 0;
-        int num_of_key_in_lv_one = 0;
+        int num_of_key_in_earlier_themes = 0;
+        int num_of_key_in_this_theme = 0;
 
         for (int i = 0; i < (int)theme_type; i++) {
-            num_of_key_in_lv_zero += LevelManager.Instance.GetKeyPieceByTheme((eCrainTheme)i);
+            num_of_key_in_earlier_themes += LevelManager.Instance.GetKeyPieceByTheme((eCrainTheme)i);
         }
 
-        num_of_key_in_lv_one = _my_data._collected_key_piece_count - num_of_key_in_lv_zero;
+        num_of_key_in_this_theme = _my_data._collected_key_piece_count - num_of_key_in_earlier_themes;
 
-        if (num_of_key_in_lv_one > LevelManager.Instance.GetKeyPieceByTheme(theme_type)) {
-            num_of_key_in_lv_one = LevelManager.Instance.GetKeyPieceByTheme(theme_type);
+        if (num_of_key_in_this_theme > LevelManager.Instance.GetKeyPieceByTheme(theme_type)) {
+            num_of_key_in_this_theme = LevelManager.Instance.GetKeyPieceByTheme(theme_type);
         }
 
-        if (num_of_key_in_lv_one < 0) {
-            num_of_key_in_lv_one = 0;
+        if (num_of_key_in_this_theme < 0) {
+            num_of_key_in_this_theme = 0;
         }
 
-        return num_of_key_in_lv_one;
+        return num_of_key_in_this_theme;
     }
 
     // ==========================================================================

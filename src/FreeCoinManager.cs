@@ -219,16 +219,16 @@ public class FreeCoinManager : Singleton_Destroy<FreeCoinManager> {
         // loaded.
         eCharacterID char_id = DataManager.Instance.id_new_character;
 
-        GameObject obj = CharacterGenerator.Instance.InstantiateCharacter(char_id, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        GameObject character = CharacterGenerator.Instance.InstantiateCharacter(char_id, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 
-        obj.transform.SetParent(result_ui_character.transform);
-        obj.transform.localScale = new Vector3(15, 15, 15);
+        character.transform.SetParent(result_ui_character.transform);
+        character.transform.localScale = new Vector3(15, 15, 15);
 
-        Vector3 euler = obj.transform.rotation.eulerAngles;
+        Vector3 euler = character.transform.rotation.eulerAngles;
         euler.y = euler.y + 180;
-        obj.transform.rotation = Quaternion.Euler(euler);
+        character.transform.rotation = Quaternion.Euler(euler);
 
-        Animator animator = obj.gameObject.GetComponentInChildren<Animator>();
+        Animator animator = character.gameObject.GetComponentInChildren<Animator>();
         if (animator) {
             animator.PlayInFixedTime("Catched");
         }
@@ -261,15 +261,15 @@ public class FreeCoinManager : Singleton_Destroy<FreeCoinManager> {
             return;
         }
 
-        int _current_coin_int = GetFreeCoinForTheEvent();
+        int free_coin = GetFreeCoinForTheEvent();
 
-        DataManager.Instance.AddCoinAndSave(_current_coin_int, false);
+        DataManager.Instance.AddCoinAndSave(free_coin, false);
         DataManager.Instance.GotFreeCoin();
 
-        Debug.Log(" Free coin : " + _current_coin_int.ToString() + "\n");
+        Debug.Log(" Free coin : " + free_coin.ToString() + "\n");
 
         _current_coin_text.text = DataManager.Instance.Coin.ToString();
-        _current_coin_text_result.text = _current_coin_int.ToString();
+        _current_coin_text_result.text = free_coin.ToString();
         result_ui.SetActive(true);
 
         PlayResultUISound();

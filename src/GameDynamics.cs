@@ -267,8 +267,7 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
         InitCoinRewardForWatchingVideo();
 		InitFreeCoinParam();
         InitInterstitialVideo();
-        // Despite its name, this only reads the ride timer value.
-        RideEagleVideo();
+        InitRideEagleVideo();
         InitHelperLine();
         InitLevelRarity();
 
@@ -329,7 +328,7 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
         _minimum_score_to_count_play_number = RemoteSettings.GetInt("minimum_score_to_count_play_number");
     }
 
-    void RideEagleVideo()
+    void InitRideEagleVideo()
     {
         _ride_eagle_timer_sec = RemoteSettings.GetInt( "ride_eagle_timer_sec" );
     }
@@ -358,23 +357,21 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
 			for ( int g = 0; g < _group_count; g++ )
 			{
 				// Key example: theme 1, group 3 gives "Level_" + ((eTheme)1) + "_3".
-				string k = "Level_" + ((eTheme)t).ToString() + "_" + g.ToString();
+				string level_key = "Level_" + ((eTheme)t).ToString() + "_" + g.ToString();
 
 				// The inner loop reads the same key each pass and never uses i. ContainsKey keeps
 				// the repeats out, so only the first parse of each key adds entries.
 				for ( int i = 0; i < 44; i++ )
 				{
-					if ( RemoteSettings.HasKey( k ) )
+					if ( RemoteSettings.HasKey( level_key ) )
 					{
-						string value = RemoteSettings.GetString( k );
-
-						StoneSetForRemote b = JsonUtility.FromJson<StoneSetForRemote>( value );
-						foreach ( StoneSetInfo ssinfo in b.StoneSets )
+						StoneSetForRemote remote_sets = JsonUtility.FromJson<StoneSetForRemote>( RemoteSettings.GetString( level_key ) );
+						foreach ( StoneSetInfo ssinfo in remote_sets.StoneSets )
 						{
 							// Entries are keyed as the level key plus "_" plus the stone-set type.
 							// The first duplicate type wins.
-							if ( !theme_level.ContainsKey(k + "_" + ssinfo.type.ToString() ))
-								theme_level.Add( k + "_" + ssinfo.type.ToString(), ssinfo );
+							if ( !theme_level.ContainsKey(level_key + "_" + ssinfo.type.ToString() ))
+								theme_level.Add( level_key + "_" + ssinfo.type.ToString(), ssinfo );
 						}
 					}
 				}
@@ -390,14 +387,14 @@ public class GameDynamics : Singleton_DontDestroy<GameDynamics> {
 			{
 				for ( int i = 0; i < theme._SteppingStoneManager._group_pools[g].Groups.Length; i++ )
 				{
-					string sk;
+					string random_key;
 
 					// The key depends only on theme and group, so every group i in a pool gets the
 					// same IsRandom value.
-					sk = "Random_Level_" + theme._theme.ToString() + "_" + g.ToString();
+					random_key = "Random_Level_" + theme._theme.ToString() + "_" + g.ToString();
 
-					if ( RemoteSettings.HasKey( sk ) )
-						theme._SteppingStoneManager._group_pools[g].Groups[i].IsRandom = RemoteSettings.GetBool( sk );
+					if ( RemoteSettings.HasKey( random_key ) )
+						theme._SteppingStoneManager._group_pools[g].Groups[i].IsRandom = RemoteSettings.GetBool( random_key );
 
 					if ( theme._SteppingStoneManager._group_pools[g].Groups[i].StoneSets.Length > 0 )
 					{

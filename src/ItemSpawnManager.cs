@@ -608,9 +608,9 @@ public class ItemSpawnManager : Singleton_Destroy<ItemSpawnManager>
         }
     }
 
-    public void RemoveItemFromList( GameObject obj )
+    public void RemoveItemFromList( GameObject go_item )
     {
-        _combo_items.Remove(obj);
+        _combo_items.Remove(go_item);
     }
 
     public void UpdateComboItem( int count )

@@ -583,9 +583,9 @@ public class SteppingStone : MonoBehaviour
         // within 1 unit.
         RaycastHit[] hits = Physics.RaycastAll(transform.position, direction, 1, int.MinValue);
 
-        foreach (RaycastHit o in hits)
+        foreach (RaycastHit hit in hits)
         {
-            SteppingStone struck = o.transform.GetComponent<SteppingStone>();
+            SteppingStone struck = hit.transform.GetComponent<SteppingStone>();
             if (struck && struck != this && struck.IsConnectable)
             {
                 return struck;

@@ -193,7 +193,7 @@ public class SteppingStoneManager : MonoBehaviour
 	{
 		int player_pos_ceil = (int)Mathf.Ceil (player_pos);
 
-		bool not_paken = false;
+		bool found = false;
 
 		for (int i = 0; i < ActiveStoneSet.Count; i++) {
 			if (ActiveStoneSet [i].start_pos <= player_pos_ceil && ActiveStoneSet [i].end_pos >= player_pos_ceil) {
@@ -204,12 +204,12 @@ public class SteppingStoneManager : MonoBehaviour
 					Debug.Log (ActiveStoneSet [i + 1].stone_set_name);
 				}
 
-				not_paken = true;
+				found = true;
 				break;
 			}
 		}
 
-		if (!not_paken) {
+		if (!found) {
 			Debug.Log("can't find stone");
 		}
 	}
@@ -359,17 +359,17 @@ public class SteppingStoneManager : MonoBehaviour
 	/// </summary>
 	public RARITY rollRarity()
 	{
-		float num = UnityEngine.Random.Range(1f, 100f);
+		float roll = UnityEngine.Random.Range(1f, 100f);
 
-		if (num >= 99.9f)
+		if (roll >= 99.9f)
 			return RARITY.MostEpic;
-		if (num >= 98.9f)
+		if (roll >= 98.9f)
 			return RARITY.Epic;
-		if (num >= 94)
+		if (roll >= 94)
 			return RARITY.Rarer;
-		if (num >= 85)
+		if (roll >= 85)
 			return RARITY.Rare;
-		if (num > 70)
+		if (roll > 70)
 			return RARITY.Uncommon;
 
 		return RARITY.Common;
@@ -401,9 +401,9 @@ public class SteppingStoneManager : MonoBehaviour
 		if (difficulty != prev_difficulty || groupIndex != prev_group_index) 
 		{
 			// Casts 0..6 to RARITY; these are taken as the seven buckets created in Awake.
-			for (int a = 0; a < 7; a++) 
+			for (int rarity_index = 0; rarity_index < (int)RARITY.End; rarity_index++) 
 			{
-				ActiveStoneSets [(RARITY)a].Clear ();
+				ActiveStoneSets [(RARITY)rarity_index].Clear ();
 			}
 
 			foreach (StoneSet set in selected_group.StoneSets) 

@@ -46,9 +46,9 @@ public class ThemeSelectManager : Singleton_Destroy<ThemeSelectManager> {
 				if (counter < _go_chacter_list.transform.childCount) {
 					var image = _go_chacter_list.transform.GetChild(counter).GetComponent<UnityEngine.UI.Image>();
 
-					bool done = DataManager.Instance.DoIHaveThisCharacter(CharacterGenerator.Instance.AllCharacters [i].ID);
+					bool acquired = DataManager.Instance.DoIHaveThisCharacter(CharacterGenerator.Instance.AllCharacters [i].ID);
 
-					if (done) {
+					if (acquired) {
 						image.sprite = CharacterGenerator.Instance.AllCharacters [i].CrainAcquiredImage;
 					} else {
 						image.sprite = CharacterGenerator.Instance.AllCharacters [i].CrainImage;

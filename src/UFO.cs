@@ -43,20 +43,20 @@ public class UFO : MonoBehaviour {
 			// its x scale drops below zero.
 			if (mCoin && bCatchedCharacter) {
 				if (mCoin.gameObject.transform.localScale.x >= 0.0f) {
-					float temp = Time.deltaTime * 3;
-					mCoin.gameObject.transform.localScale -= new Vector3 (temp, temp, temp);
+					float step = Time.deltaTime * 3;
+					mCoin.gameObject.transform.localScale -= new Vector3 (step, step, step);
 					mCoin.gameObject.transform.position = Vector3.MoveTowards (mCoin.gameObject.transform.position, 
-						transform.position, temp);
+						transform.position, step);
 				} else {
 					bActiveCatchEffect = false;
 
 				}
 			} else if (mCharacter) {
 				if (mCharacter.gameObject.transform.localScale.x >= 0.0f) {
-					float temp = Time.deltaTime * 3;
-					mCharacter.gameObject.transform.localScale -= new Vector3 (temp, temp, temp);
+					float step = Time.deltaTime * 3;
+					mCharacter.gameObject.transform.localScale -= new Vector3 (step, step, step);
 					mCharacter.gameObject.transform.position = Vector3.MoveTowards (mCharacter.gameObject.transform.position, 
-						transform.position, temp);
+						transform.position, step);
 				} else {
 					bActiveCatchEffect = false;
 

@@ -244,7 +244,7 @@ public static class Util {
 	public static Vector3 FindNearestStonePositionBetweenZ(float fromZ, float toZ) {
 		// When no live stone lies strictly between the two Z values, the first stone found is
 		// returned, dead or not; with no stones at all this throws.
-		int tempIdx = 0;
+		int nearestIdx = 0;
 		bool found = false;
 		// FindObjectsOfType sees only active objects, in no guaranteed order.
 		SteppingStone[] stones = GameObject.FindObjectsOfType<SteppingStone>();
@@ -255,22 +255,22 @@ public static class Util {
 			// if between near and far
 			if (stones[i].transform.position.z > fromZ && stones[i].transform.position.z < toZ) {
 				// if previous one is bigger, skip
-				if (found && stones[tempIdx].transform.position.z < stones[i].transform.position.z)
+				if (found && stones[nearestIdx].transform.position.z < stones[i].transform.position.z)
 					continue;
 
 				// if this one is nearer, replace
-				if (!found || stones[tempIdx].transform.position.z > stones[i].transform.position.z) {
-					tempIdx = i;
+				if (!found || stones[nearestIdx].transform.position.z > stones[i].transform.position.z) {
+					nearestIdx = i;
 				}
 				// if on the same distance but higher, replace
-				if (stones[tempIdx].transform.position.y < stones[i].transform.position.y) {
-					tempIdx = i;
+				if (stones[nearestIdx].transform.position.y < stones[i].transform.position.y) {
+					nearestIdx = i;
 				}
 				found = true;
 			}
 		}
 
-		return stones[tempIdx].transform.position;
+		return stones[nearestIdx].transform.position;
 
     }
 
